@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="_Default, App_Web_Default" %><%=zhu_kong()%>

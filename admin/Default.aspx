@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="admin_Default, App_Web_admin" %><%=hou_tai()%>

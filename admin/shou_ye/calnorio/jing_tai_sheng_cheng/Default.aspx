@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="_Default, App_Web_admin_shou_ye_calnorio_jing_tai_sheng_cheng" %><%=zhu_hang_shu()%>

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" ContentType="text/javascript" Inherits="Class_liu_lan_ci_shu, App_Web_admin_shou_ye_guan_li_jie_gou_liu_lan_ci_shu" %><%=zhu_hang_shu()%>

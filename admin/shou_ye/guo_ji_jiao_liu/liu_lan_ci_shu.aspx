@@ -1,0 +1,1 @@
+<%@ Page Language="C#" ContentType="text/javascript" Inherits="admin_shou_ye_guo_ji_jiao_liu_liu_lan_ci_shu, App_Web_admin_shou_ye_guo_ji_jiao_liu_liu_lan_ci_shu" %><%=zhu_hang_shu()%>

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" ContentType="text/javascript" Inherits="Class_liu_lan_ci_shu, App_Web_admin_shou_ye_wei_nin_fu_wu_liu_lan_ci_shu" %><%=zhu_hang_shu()%>

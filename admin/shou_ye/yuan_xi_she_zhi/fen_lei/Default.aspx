@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="_Default, App_Web_admin_shou_ye_yuan_xi_she_zhi_fen_lei" %><%=zhu_hang_shu()%>

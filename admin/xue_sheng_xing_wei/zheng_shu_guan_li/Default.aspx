@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="admin_esf_cj_guan_li, App_Web_admin_xue_sheng_xing_wei_zheng_shu_guan_li" %><%=esf_cj_guan_li()%>

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="_Default, App_Web_admin_xue_sheng_xing_wei_zheng_shu_xiu_gai" %><%=zhu_han_shu()%>

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="_Default, App_Web_zspd_zxbm" %><%=zhu_kong()%>
