@@ -3,8 +3,9 @@ PRAGMA journal_mode = WAL;
 create table guang_li_yuan (id integer primary key autoincrement, wan_zhan_ming text, gong_si_qu_yu text,
   lian_xi_ren text, di_zhi text, dian_hua1 text, dian_hua2 text, dian_hua3 text, you_xiang text, bie_an text,
   gong_zuo_shi_jian text, yun_fei text, mian_yun_fei text, tong_ji_dai_ma text, fu_wu_fan_wei text,
-  qq1 text, qq2 text, qq3 text);
-insert into guang_li_yuan (id, wan_zhan_ming) values (1, '职业学校');
+  qq1 text, qq2 text, qq3 text, yong_hu_ming text, mi_ma text);
+-- The back office's account: admin / admin until changed here.
+insert into guang_li_yuan (id, wan_zhan_ming, yong_hu_ming, mi_ma) values (1, '职业学校', 'admin', 'admin');
 create table link (id integer primary key autoincrement, link_ming text, link_url text, tu_pian_url text,
   lian_jie_lei_xing integer default 0);
 create table guang_gao (id integer primary key autoincrement, guang_gao_ming text, guang_gao_gif text,

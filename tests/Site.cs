@@ -63,4 +63,10 @@ public class Browser : WebClient
         }
         return Encoding.UTF8.GetString(UploadValues(global::Site.Url + path, form));
     }
+
+    /// <summary>Logs in to the back office with the account that the schema ships.</summary>
+    public string Deng_lu()
+    {
+        return Post("/admin/deng_lu.aspx", "yong_hu_ming", "admin", "mi_ma", "admin");
+    }
 }
