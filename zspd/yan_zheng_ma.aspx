@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="zspd_yan_zheng_ma, App_Web_zspd_yan_zheng_ma" %><%=tu_pian()%>
