@@ -560,7 +560,7 @@ public class admin_esf_cj_guan_li : PublicClass
             xianShiStr[0] += ("<tr onmouseover=\"className='A'\" onmouseout=\"className='V'\"><td>"
                 + "<div class=\"hou_tai_lie_biao_zheng_wen_tao\">"
                 + "<div class=\"h_t_l_b_jian_ge1\"></div>"
-                + "<div class=\"h_t_l_b_yuan_shu\" style=\"width:40px;\"><a href=\"../bao_ming_xiu_gai/?bao_ming_id=" + dtable.Rows[i]["id"].ToString() + "&fan_hui_url=" + Request.Url.AbsoluteUri + "\"> 修改 </a></div>"
+                + "<div class=\"h_t_l_b_yuan_shu\" style=\"width:40px;\"><a href=\"../bao_ming_xiu_gai/?bao_ming_id=" + dtable.Rows[i]["id"].ToString() + "&fan_hui_url=" + HttpUtility.UrlEncode(Request.Url.AbsoluteUri) + "\"> 修改 </a></div>"
                 + "<div class=\"h_t_l_b_yuan_shu\" style=\"width:60px;\">" + dtable.Rows[i]["id"].ToString() + "</div>"
                 + "<div class=\"h_t_l_b_yuan_shu\" style=\"width:60px;\">" + HttpUtility.HtmlEncode(dtable.Rows[i]["u_name"].ToString()) + "</div>"
                 + "<div class=\"h_t_l_b_yuan_shu\" style=\"width:40px;\"><font color=\"red\">" + HttpUtility.HtmlEncode(dtable.Rows[i]["sex"].ToString()) + "</font></a></div>"

@@ -483,8 +483,8 @@ public class admin_esf_cj_guan_li : PublicClass, System.Web.SessionState.IRequir
             strArr[0] += "<tr onmouseover=\"className='A'\" onmouseout=\"className='V'\"><td>";
             strArr[0] += "<div class=\"hou_tai_lie_biao_zheng_wen_tao\">";
             strArr[0] += "<div class=\"h_t_l_b_jian_ge1\"></div>";
-            // The current absolute URI is appended as fan_hui_url.
-            strArr[0] += "<div class=\"h_t_l_b_yuan_shu\" style=\"width:40px;\"><a href=\"../zheng_shu_xiu_gai/?zheng_shu_id=" + HttpUtility.UrlEncode(theTable.Rows[i]["id"].ToString()) + "&fan_hui_url=" + Request.Url.AbsoluteUri + "\"> 修改 </a></div>";
+            // The current absolute URI is appended as fan_hui_url, URL-encoded so that its own query stays in it.
+            strArr[0] += "<div class=\"h_t_l_b_yuan_shu\" style=\"width:40px;\"><a href=\"../zheng_shu_xiu_gai/?zheng_shu_id=" + HttpUtility.UrlEncode(theTable.Rows[i]["id"].ToString()) + "&fan_hui_url=" + HttpUtility.UrlEncode(Request.Url.AbsoluteUri) + "\"> 修改 </a></div>";
             strArr[0] += "<div class=\"h_t_l_b_yuan_shu\" style=\"width:60px;\">" + HttpUtility.HtmlEncode(theTable.Rows[i]["id"].ToString()) + "</div>";
             strArr[0] += "<div class=\"h_t_l_b_yuan_shu\" style=\"width:60px;\">" + HttpUtility.HtmlEncode(theTable.Rows[i]["u_name"].ToString()) + "</div>";
             // Split(' ')[0] keeps the text before the first space. For the date columns, this
