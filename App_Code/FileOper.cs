@@ -10,7 +10,8 @@ namespace DRADERO.Common
     /// </summary>
     public class FileOper
     {
-        static string lu_jing(string dir, string file)
+        /// <summary>The full path of file in dir.</summary>
+        internal static string lu_jing(string dir, string file)
         {
             return (HttpRuntime.AppDomainAppPath + dir + file).Replace('\\', '/');
         }

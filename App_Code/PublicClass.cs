@@ -70,7 +70,7 @@ public class PublicClass : System.Web.UI.Page
     /// <summary>确保文件存在: creates the file holding nei_rong when it is missing.</summary>
     public void que_bao_wen_jian_cun_zai(string mu_lu, string wen_jian, string nei_rong)
     {
-        if (!File.Exists(lu_jing(mu_lu + wen_jian)))
+        if (!File.Exists(DRADERO.Common.FileOper.lu_jing(mu_lu, wen_jian)))
         {
             fo.writeOneFile(mu_lu, wen_jian, nei_rong);
         }
@@ -82,13 +82,13 @@ public class PublicClass : System.Web.UI.Page
     /// </summary>
     public void shan_chu_zhi_ding_shi_jian_qian_de_wen_jian(int shu, int dan_wei, string mu_lu)
     {
-        if (!Directory.Exists(lu_jing(mu_lu)))
+        if (!Directory.Exists(DRADERO.Common.FileOper.lu_jing(mu_lu, "")))
         {
             return;
         }
-        foreach (string wen_jian in Directory.GetFiles(lu_jing(mu_lu)))
+        foreach (string wen_jian in Directory.GetFiles(DRADERO.Common.FileOper.lu_jing(mu_lu, "")))
         {
-            if (xiu_gai_duo_jiu(dan_wei, wen_jian) >= shu)
+            if (xiu_gai_duo_jiu(dan_wei, mu_lu + Path.GetFileName(wen_jian)) >= shu)
             {
                 File.Delete(wen_jian);
             }
@@ -98,7 +98,7 @@ public class PublicClass : System.Web.UI.Page
     /// <summary>修改多久: how many units ago the file was last written; int.MaxValue when missing.</summary>
     public int xiu_gai_duo_jiu(int dan_wei, string wen_jian)
     {
-        string p = lu_jing(wen_jian);
+        string p = DRADERO.Common.FileOper.lu_jing(wen_jian, "");
         if (!File.Exists(p))
         {
             return int.MaxValue;
@@ -114,11 +114,6 @@ public class PublicClass : System.Web.UI.Page
             case 5: return (int)(now - t).TotalMinutes;
             default: return (int)(now - t).TotalSeconds;
         }
-    }
-
-    string lu_jing(string p)
-    {
-        return p.StartsWith(HttpRuntime.AppDomainAppPath) ? p : (HttpRuntime.AppDomainAppPath + p).Replace('\\', '/');
     }
 
     /// <summary>更新设置: {n, unit} of the page cache, from App_Data\gen_xin.txt.</summary>
