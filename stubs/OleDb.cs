@@ -7,7 +7,7 @@ using Mono.Data.Sqlite;
 
 namespace System.Data.OleDb
 {
-    internal class OleDbConnection : IDisposable
+    internal class OleDbConnection
     {
         internal SqliteConnection sqlite;
 
@@ -20,10 +20,9 @@ namespace System.Data.OleDb
         public ConnectionState State { get { return sqlite.State; } }
         public void Open() { sqlite.Open(); }
         public void Close() { sqlite.Close(); }
-        public void Dispose() { sqlite.Dispose(); }
     }
 
-    internal class OleDbCommand : IDisposable
+    internal class OleDbCommand
     {
         internal SqliteCommand sqlite;
 
@@ -41,7 +40,6 @@ namespace System.Data.OleDb
         public OleDbDataReader ExecuteReader() { return new OleDbDataReader(sqlite.ExecuteReader()); }
         public object ExecuteScalar() { return sqlite.ExecuteScalar(); }
         public int ExecuteNonQuery() { return sqlite.ExecuteNonQuery(); }
-        public void Dispose() { sqlite.Dispose(); }
     }
 
     internal class OleDbDataReader : IDisposable
