@@ -77,6 +77,18 @@ public class XueShengXingWeiTests
     }
 
     [Test]
+    public void Certificate_edit_saves_the_opened_row_without_adding_one()
+    {
+        Tian("zheng_shu", "Li", "Wang");
+        Browser b = Deng_lu();
+        string biao_dan = b.Get(Lian_jie(b.Get(ZS_BIAO), "修改").Replace("../", "/admin/xue_sheng_xing_wei/"));
+        string id = Regex.Match(biao_dan, "name=\"zheng_shu_id\" value=\"([^\"]*)\"").Groups[1].Value;
+        StringAssert.Contains("信息修改成功", b.Post(ZS_XIU_GAI, "xing_wei", "ti_jiao", "zheng_shu_id", id, "u_name", "WangXin",
+            "sex", "女", "xue_li", "专科", "zheng_shu", "ZS-78", "zhuang_tai", "0"));
+        Assert.AreEqual("Li WangXin", Site.Sql("zheng_shu", "select group_concat(u_name, ' ') from (select u_name from zheng_shu order by id)"));
+    }
+
+    [Test]
     public void Certificate_list_sets_status_and_recommendation_of_ticked_rows()
     {
         Tian("zheng_shu", "a", "b", "c");
@@ -156,6 +168,25 @@ public class XueShengXingWeiTests
             Assert.AreEqual(10, Hang(ye1).Count, l[0]);
             CollectionAssert.AreEqual(new[] { "2", "1" }, Hang(b.Get(l[1] + Lian_jie(ye1, "2"))), l[0]);
         }
+    }
+
+    [Test]
+    public void Page_links_keep_the_status_filter_and_the_search()
+    {
+        foreach (string[] l in LIE_BIAO)
+        {
+            Tian(l[0], "a1", "a2", "a3", "a4", "a5", "a6", "a7", "a8", "a9", "a10", "a11", "c12", "a13:1");
+            Browser b = Deng_lu();
+            string ye1 = b.Get(l[1] + "?zhuang_tai=0&ggclx=u_name&guan_jian_ci=a");
+            CollectionAssert.AreEqual(new[] { "1" }, Hang(b.Get(l[1] + Lian_jie(ye1, "2"))), l[0]);
+            // A status that is no number stays a value of the links, not markup.
+            StringAssert.Contains("zhuang_tai=0%22&", b.Get(l[1] + "?zhuang_tai=0%22"), l[0]);
+        }
+        // The certificate list also keeps sex and education.
+        Site.Sql("zheng_shu", "update zheng_shu set sex = '男', xue_li = '本科'; update zheng_shu set sex = '女' where id = 12; update zheng_shu set xue_li = '专科' where id = 13");
+        Browser b2 = Deng_lu();
+        string ye = b2.Get(ZS_BIAO + "?sex=" + HttpUtility.UrlEncode("男") + "&xue_li=" + HttpUtility.UrlEncode("本科"));
+        CollectionAssert.AreEqual(new[] { "1" }, Hang(b2.Get(ZS_BIAO + Lian_jie(ye, "2"))));
     }
 
     [Test]

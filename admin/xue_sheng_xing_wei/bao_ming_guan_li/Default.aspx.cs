@@ -300,9 +300,9 @@ public class admin_esf_cj_guan_li : PublicClass
                 OleDbHelper27.Close();
             }
             // Reports how many ids were taken, including when none were, then reloads the
-            // referring page.
+            // referring page, or this list when no referrer was sent.
             return ("<script> alert('成功删除" + xuan_ze_shu + "条信息(*^__^*)'); </script>" +
-                    "<meta http-equiv=refresh content='0;URL=" + Request.UrlReferrer.ToString() + "'>");
+                    "<meta http-equiv=refresh content='0;URL=" + (Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : Request.Path) + "'>");
         }
         else if (xing_wei == "she_wei_lu_qu")
         {
@@ -334,7 +334,7 @@ public class admin_esf_cj_guan_li : PublicClass
                 OleDbHelper27.Close();
             }
             return ("<script> alert('成功将" + xuan_ze_shu + "条报名名单设置为录取(*^__^*)'); </script>" +
-                    "<meta http-equiv=refresh content='0;URL=" + Request.UrlReferrer.ToString() + "'>");
+                    "<meta http-equiv=refresh content='0;URL=" + (Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : Request.Path) + "'>");
         }
         else if (xing_wei == "qu_xiao_lu_qu")
         {
@@ -365,7 +365,7 @@ public class admin_esf_cj_guan_li : PublicClass
                 OleDbHelper27.Close();
             }
             return ("<script> alert('成功将" + xuan_ze_shu + "条报名名单设置为取消录取(*^__^*)'); </script>" +
-                    "<meta http-equiv=refresh content='0;URL=" + Request.UrlReferrer.ToString() + "'>");
+                    "<meta http-equiv=refresh content='0;URL=" + (Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : Request.Path) + "'>");
         }
         else if (xing_wei == "tui_jian")
         {
@@ -396,7 +396,7 @@ public class admin_esf_cj_guan_li : PublicClass
                 OleDbHelper27.Close();
             }
             return ("<script> alert('成功将" + xuan_ze_shu + "条信息设为推荐(*^__^*)'); </script>" +
-                    "<meta http-equiv=refresh content='0;URL=" + Request.UrlReferrer.ToString() + "'>");
+                    "<meta http-equiv=refresh content='0;URL=" + (Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : Request.Path) + "'>");
         }
         else if (xing_wei == "qu_xiao_tui_jian")
         {
@@ -427,7 +427,7 @@ public class admin_esf_cj_guan_li : PublicClass
                 OleDbHelper27.Close();
             }
             return ("<script> alert('成功取消推荐" + xuan_ze_shu + "条信息(*^__^*)'); </script>" +
-                    "<meta http-equiv=refresh content='0;URL=" + Request.UrlReferrer.ToString() + "'>");
+                    "<meta http-equiv=refresh content='0;URL=" + (Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : Request.Path) + "'>");
         }
 
 
@@ -465,9 +465,10 @@ public class admin_esf_cj_guan_li : PublicClass
         //取页数
         string ye_str = Request.QueryString["ye"];
         // chuan_ru_ye keeps the page as sent, so a missing page is 0 here while the rows below use
-        // page 1.
-        int chuan_ru_ye = Convert.ToInt32(ye_str);
-        if (ye_str == "" || ye_str == null || ye_str == "0")
+        // page 1; a page that is not a number counts as 0, and any page below 1 shows page 1.
+        int chuan_ru_ye;
+        int.TryParse(ye_str, out chuan_ru_ye);
+        if (chuan_ru_ye < 1)
         {
             ye_str = "1";
         }
@@ -612,9 +613,9 @@ public class admin_esf_cj_guan_li : PublicClass
      */
     public string zhi_zuo_url(string dang_qian_biao_qian, string zhi)
     {
-        // Builds a query string that keeps the current sort and status filter and sets the named
-        // parameter to zhi, always appended last. Field search and keyword are not carried.
-        // Defaults are left out: desc is never written, and zhuang_tai is written even when empty.
+        // Builds a query string that keeps the current sort, status filter, field search and
+        // keyword, URL-encoded, and sets the named parameter to zhi, always appended last.
+        // Defaults are left out: desc, an empty zhuang_tai and a ggclx of "0" are never written.
         string fan_hui_str = "?";
         string wen_hao_he_and = "";
 
@@ -624,23 +625,30 @@ public class admin_esf_cj_guan_li : PublicClass
             wen_hao_he_and = "&";
         }
 
-        // Example: sorting by u_name with default state gives
-        // "?zhuang_tai=&an_zhao_shen_me_pai_xu=u_name".
+        // Example: sorting by u_name with default state gives "?an_zhao_shen_me_pai_xu=u_name".
         if (dang_qian_biao_qian != "an_zhao_shen_me_pai_xu" && an_zhao_shen_me_pai_xu != "0")
         {
             fan_hui_str += wen_hao_he_and + "an_zhao_shen_me_pai_xu=" + an_zhao_shen_me_pai_xu;
             wen_hao_he_and = "&";
         }
 
-        if (dang_qian_biao_qian != "zhuang_tai" && zhuang_tai != "0")
+        if (dang_qian_biao_qian != "zhuang_tai" && zhuang_tai != "")
         {
-            fan_hui_str += wen_hao_he_and + "zhuang_tai=" + zhuang_tai;
+            fan_hui_str += wen_hao_he_and + "zhuang_tai=" + HttpUtility.UrlEncode(zhuang_tai);
+            wen_hao_he_and = "&";
+        }
+
+        // The keyword is carried as it was sent, since guan_jian_ci holds it with its quotes
+        // doubled for the SQL.
+        if (ggclx != "0")
+        {
+            fan_hui_str += wen_hao_he_and + "ggclx=" + HttpUtility.UrlEncode(ggclx) + "&guan_jian_ci=" + HttpUtility.UrlEncode(get_url_or_form_zhi("guan_jian_ci", "0"));
             wen_hao_he_and = "&";
         }
 
 
         // Example: with default state the pager template is
-        // "?an_zhao_shen_me_pai_xu=id&zhuang_tai=&ye={$di_ji_ye}".
+        // "?an_zhao_shen_me_pai_xu=id&ye={$di_ji_ye}".
         if (dang_qian_biao_qian == "ye")
         {
             fan_hui_str += wen_hao_he_and + "ye=" + zhi;

@@ -138,8 +138,8 @@ public class admin_esf_cj_guan_li : PublicClass, System.Web.SessionState.IRequir
                     zheng_shu.OleDbHelper28.Close();
                 }
                 // The same count is shown in the alert, and then the page reloads the referring
-                // page.
-                return "<script> alert('成功删除" + shan_chu_shu.ToString() + "条信息(*^__^*)'); </script><meta http-equiv=refresh content='0;URL=" + Request.UrlReferrer.ToString() + "'>";
+                // page, or this list when no referrer was sent.
+                return "<script> alert('成功删除" + shan_chu_shu.ToString() + "条信息(*^__^*)'); </script><meta http-equiv=refresh content='0;URL=" + (Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : Request.Path) + "'>";
 
 
             //设为录取
@@ -172,7 +172,7 @@ public class admin_esf_cj_guan_li : PublicClass, System.Web.SessionState.IRequir
                     zheng_shu.OleDbHelper28.ExecuteCmd(sql);
                     zheng_shu.OleDbHelper28.Close();
                 }
-                return "<script> alert('成功将" + shan_chu_shu.ToString() + "条报名名单设置为录取(*^__^*)'); </script><meta http-equiv=refresh content='0;URL=" + Request.UrlReferrer.ToString() + "'>";
+                return "<script> alert('成功将" + shan_chu_shu.ToString() + "条报名名单设置为录取(*^__^*)'); </script><meta http-equiv=refresh content='0;URL=" + (Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : Request.Path) + "'>";
 
             //取消录取
             case "qu_xiao_lu_qu":
@@ -203,7 +203,7 @@ public class admin_esf_cj_guan_li : PublicClass, System.Web.SessionState.IRequir
                     zheng_shu.OleDbHelper28.ExecuteCmd(sql);
                     zheng_shu.OleDbHelper28.Close();
                 }
-                return "<script> alert('成功将" + shan_chu_shu.ToString() + "条报名名单设置为取消录取(*^__^*)'); </script><meta http-equiv=refresh content='0;URL=" + Request.UrlReferrer.ToString() + "'>";
+                return "<script> alert('成功将" + shan_chu_shu.ToString() + "条报名名单设置为取消录取(*^__^*)'); </script><meta http-equiv=refresh content='0;URL=" + (Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : Request.Path) + "'>";
 
 
             //设为推荐
@@ -235,7 +235,7 @@ public class admin_esf_cj_guan_li : PublicClass, System.Web.SessionState.IRequir
                     zheng_shu.OleDbHelper28.ExecuteCmd(sql);
                     zheng_shu.OleDbHelper28.Close();
                 }
-                return "<script> alert('成功将" + shan_chu_shu.ToString() + "条信息设为推荐(*^__^*)'); </script><meta http-equiv=refresh content='0;URL=" + Request.UrlReferrer.ToString() + "'>";
+                return "<script> alert('成功将" + shan_chu_shu.ToString() + "条信息设为推荐(*^__^*)'); </script><meta http-equiv=refresh content='0;URL=" + (Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : Request.Path) + "'>";
 
             //设为取消推荐
             case "qu_xiao_tui_jian":
@@ -266,7 +266,7 @@ public class admin_esf_cj_guan_li : PublicClass, System.Web.SessionState.IRequir
                     zheng_shu.OleDbHelper28.ExecuteCmd(sql);
                     zheng_shu.OleDbHelper28.Close();
                 }
-                return "<script> alert('成功取消推荐" + shan_chu_shu.ToString() + "条信息(*^__^*)'); </script><meta http-equiv=refresh content='0;URL=" + Request.UrlReferrer.ToString() + "'>";
+                return "<script> alert('成功取消推荐" + shan_chu_shu.ToString() + "条信息(*^__^*)'); </script><meta http-equiv=refresh content='0;URL=" + (Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : Request.Path) + "'>";
 
             // An empty action shows the filtered, sorted and paged list.
             case "":
@@ -408,10 +408,12 @@ public class admin_esf_cj_guan_li : PublicClass, System.Web.SessionState.IRequir
         string sortExpression = "";
 
         sortExpression = Request.QueryString["ye"];
-        // pageSum keeps the raw "ye" value, which is 0 when the parameter is absent, and this is
-        // what fen_ye_lan receives. The row offset below uses the value defaulted to 1.
-        int pageSum = Convert.ToInt32(sortExpression);
-        if (sortExpression == "" || sortExpression == null || sortExpression == "0")
+        // pageSum keeps the raw "ye" value, which is 0 when the parameter is absent or not a
+        // number, and this is what fen_ye_lan receives. The row offset below uses page 1 for any
+        // page below 1.
+        int pageSum;
+        int.TryParse(sortExpression, out pageSum);
+        if (pageSum < 1)
         {
             sortExpression = "1";
         }
@@ -524,11 +526,10 @@ public class admin_esf_cj_guan_li : PublicClass, System.Web.SessionState.IRequir
 
 
     /// <summary>
-    /// Builds a query string that carries the current direction, sort column and status, with the
-    /// parameter named by dang_qian_biao_qian set to zhi instead. Keyword, search field, sex and
-    /// education are not carried. For example, BuildUrl("ye", "{$di_ji_ye}") with asc, id and an
-    /// empty status gives
-    /// "?pai_xu_fang_shi=asc&amp;an_zhao_shen_me_pai_xu=id&amp;zhuang_tai=&amp;ye={$di_ji_ye}".
+    /// Builds a query string that carries the current direction, sort column, status, search field
+    /// with keyword, sex and education, URL-encoded, with the parameter named by
+    /// dang_qian_biao_qian set to zhi instead. For example, BuildUrl("ye", "{$di_ji_ye}") with asc,
+    /// id and no filter gives "?pai_xu_fang_shi=asc&amp;an_zhao_shen_me_pai_xu=id&amp;ye={$di_ji_ye}".
     /// </summary>
     public string BuildUrl(string dang_qian_biao_qian, string zhi)
     {
@@ -546,10 +547,26 @@ public class admin_esf_cj_guan_li : PublicClass, System.Web.SessionState.IRequir
             url += su_yin + "an_zhao_shen_me_pai_xu=" + an_zhao_shen_me_pai_xu;
             su_yin = "&";
         }
-        // The status default is "", not "0", so an empty "zhuang_tai=" is still written.
-        if (dang_qian_biao_qian != "zhuang_tai" && zhuang_tai != "0")
+        // The status default is "", and "0" is a filter of its own.
+        if (dang_qian_biao_qian != "zhuang_tai" && zhuang_tai != "")
         {
             url += su_yin + "zhuang_tai=" + HttpUtility.UrlEncode(zhuang_tai);
+            su_yin = "&";
+        }
+        // "0" is the default of the search field, sex and education, so it is left out.
+        if (SearchField != "0")
+        {
+            url += su_yin + "ggclx=" + HttpUtility.UrlEncode(SearchField) + "&guan_jian_ci=" + HttpUtility.UrlEncode(guan_jian_ci);
+            su_yin = "&";
+        }
+        if (Gender != "0")
+        {
+            url += su_yin + "sex=" + HttpUtility.UrlEncode(Gender);
+            su_yin = "&";
+        }
+        if (Education != "0")
+        {
+            url += su_yin + "xue_li=" + HttpUtility.UrlEncode(Education);
             su_yin = "&";
         }
 

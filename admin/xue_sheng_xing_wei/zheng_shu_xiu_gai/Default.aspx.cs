@@ -139,6 +139,15 @@ public partial class _Default : PublicClass {
                 string zhuang_tai_1 = zhuan_yi(get_url_or_form_zhi("zhuang_tai", "0"));
                 string xue_li_1 = zhuan_yi(get_url_or_form_zhi("xue_li", "0"));
                 string zheng_shu_1 = zhuan_yi(get_url_or_form_zhi("zheng_shu", "0"));
+                // A form opened from a row posts its id, and that row is updated, as the
+                // registration edit page does; the blank add form posts "0" and inserts a row.
+                int zheng_shu_id_1;
+                int.TryParse(zheng_shu_id, out zheng_shu_id_1);
+                if (zheng_shu_id_1 != 0) {
+                    sql = "update [zheng_shu] set u_name = '" + u_name_1 + "',idnum = '" + idnum_1 + "',sex = '" + sex_1 + "',ru_xue_shi_jian = '" + ru_xue_shi_jian_1 + "',bi_ye_shi_jian = '" + bi_ye_shi_jian_1 + "',zhuang_tai = '" + zhuang_tai_1 + "',xue_li = '" + xue_li_1 + "',zheng_shu = '" + zheng_shu_1 + "' where id = " + zheng_shu_id_1;
+                    zheng_shu.OleDbHelper28.ExecuteCmd(sql); zheng_shu.OleDbHelper28.Close();
+                    return "<script> alert('信息修改成功(*^__^*)'); </script><meta http-equiv=refresh content='0;URL=" + HttpUtility.HtmlEncode(fan_hui_url) + "'>";
+                }
                 sql = "insert into [zheng_shu](u_name,idnum,sex,ru_xue_shi_jian,bi_ye_shi_jian,zhuang_tai,xue_li,zheng_shu) values('" + u_name_1 + "','" + idnum_1 + "','" + sex_1 + "','" + ru_xue_shi_jian_1 + "','" + bi_ye_shi_jian_1 + "','" + zhuang_tai_1 + "','" + xue_li_1 + "','" + zheng_shu_1 + "')";
                 zheng_shu.OleDbHelper28.ExecuteCmd(sql); zheng_shu.OleDbHelper28.Close();
                 // The refresh to "?" drops the query and form values, so the page reloads as an
