@@ -204,7 +204,7 @@ public class HouTaiWenZhangTests
     }
 
     [Test]
-    public void Another_type_or_extension_is_refused_and_jpeg_only_where_accepted()
+    public void Another_type_or_extension_is_refused_and_a_jpeg_is_accepted()
     {
         Browser b = Deng_lu();
         foreach (string[] p in ShangChuan)
@@ -213,8 +213,7 @@ public class HouTaiWenZhangTests
             Assert.AreEqual("文件类型不符", Shang_chuan(b, p[0], "1", "a.txt", "text/plain"), p[0]);
             Assert.AreEqual("文件类型不符", Shang_chuan(b, p[0], "1", "a.txt", "image/gif"), p[0]);
             Assert.AreEqual("", Lie_biao(p[0]), p[0]);
+            StringAssert.Contains("<img", Shang_chuan(b, p[0], "1", "a.jpg", "image/jpeg"), p[0]);
         }
-        Assert.AreEqual("文件类型不符", Shang_chuan(b, "xiao_yuan_wen_hua", "1", "a.jpg", "image/jpeg"));
-        StringAssert.Contains("<img", Shang_chuan(b, "zhao_sheng_pin_dao", "1", "a.jpg", "image/jpeg"));
     }
 }

@@ -63,8 +63,7 @@ public class LiuLanCiShuTests
         Assert.AreEqual(Xie(0), JiShu("calnorio", "abc"));
         Assert.IsFalse(Directory.Exists(Site.Path("admin/shou_ye/calnorio/kong_zhi")));
         Assert.AreEqual("", JiShu("guo_ji_jiao_liu", "abc"));
-        // Part 015 counts the request as a view of id 0.
-        Assert.AreEqual(Xie(1), JiShu("zhao_sheng_pin_dao", "abc"));
-        Assert.AreEqual(Xie(1), JiShu("zhao_sheng_pin_dao", ""));
+        Assert.AreEqual(Xie(0), JiShu("zhao_sheng_pin_dao", "abc"));
+        Assert.AreEqual(Xie(0), JiShu("zhao_sheng_pin_dao", ""));
     }
 }

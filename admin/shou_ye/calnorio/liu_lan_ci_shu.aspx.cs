@@ -54,7 +54,8 @@ public class Class_liu_lan_ci_shu : PublicClass, System.Web.SessionState.IRequir
         #region   1,检查缓存
 
         string wen_jian_lu_jing = "\\admin\\shou_ye\\calnorio\\kong_zhi\\";
-        string wen_jian_ming = Request.UserHostAddress + "and" + wen_zhang_id + ".txt";
+        // ":" of an IPv6 address is not allowed in a file name.
+        string wen_jian_ming = Request.UserHostAddress.Replace(":", "-") + "and" + wen_zhang_id + ".txt";
         bool cha_xun_sql = false;
         int zong_dian_ji_shu = 0;
         // A new marker holds this placeholder text, which the read below takes as this address's

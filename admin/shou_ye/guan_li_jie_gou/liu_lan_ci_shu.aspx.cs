@@ -41,7 +41,8 @@ public class Class_liu_lan_ci_shu : PublicClass, System.Web.SessionState.IRequir
         string path = "\\admin\\shou_ye\\guan_li_jie_gou\\kong_zhi\\";
         // One file per visitor address and article, so while it exists a repeat view shows the
         // cached count and leaves the database total unchanged.
-        string filename = Request.UserHostAddress + "and" + id + ".txt";
+        // ":" of an IPv6 address is not allowed in a file name.
+        string filename = Request.UserHostAddress.Replace(":", "-") + "and" + id + ".txt";
         bool flag = false;
         int dian_ji_shu = 0;
         //检查指定的目录下，是否有指定的文件，如果没有则创建一个，filename中含有默认的值

@@ -27,7 +27,8 @@ public partial class admin_shou_ye_guo_ji_jiao_liu_liu_lan_ci_shu : PublicClass
         xin_xi_id = id.ToString();
 
         string uploadPath = "\\admin\\shou_ye\\guo_ji_jiao_liu\\kong_zhi\\";
-        string returnFile = Request.UserHostAddress + "and" + xin_xi_id + ".txt";
+        // ":" of an IPv6 address is not allowed in a file name.
+        string returnFile = Request.UserHostAddress.Replace(":", "-") + "and" + xin_xi_id + ".txt";
 
         bool b = false;
         int ljcslj = 0;

@@ -21,11 +21,14 @@ public class Class_liu_lan_ci_shu : PublicClass, System.Web.SessionState.IRequir
         int clickCount;
         int articleId;
         xinXiId = base.Request.QueryString["xin_xi_id"];
-        // A missing or non-numeric id leaves articleId at 0.
-        int.TryParse(xinXiId, out articleId);
+        // A missing or non-numeric id shows 0 and touches neither files nor database.
+        if (!int.TryParse(xinXiId, out articleId)) {
+            return base.html_zhuan_js("<font color=\"red\">0</font>");
+        }
         result = "";
         folder = "\\admin\\shou_ye\\jiao_xue_guan_li\\kong_zhi\\";
-        fileName = ((((base.Request.UserHostAddress + "and") + articleId.ToString()) + ".txt"));
+        // ":" of an IPv6 address is not allowed in a file name.
+        fileName = ((((base.Request.UserHostAddress.Replace(":", "-") + "and") + articleId.ToString()) + ".txt"));
         needsQuery = false;
         clickCount = 0;
         // Creates the cache file holding the placeholder text if absent, so a first visit reads

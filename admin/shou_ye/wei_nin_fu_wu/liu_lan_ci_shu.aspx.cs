@@ -33,7 +33,8 @@ public class Class_liu_lan_ci_shu : PublicClass
         //设置目录
         string dir = @"\admin\shou_ye\wei_nin_fu_wu\kong_zhi\";
         //设置文件
-        string fileName = Request.UserHostAddress + "and" + xinxiID + ".txt";
+        // ":" of an IPv6 address is not allowed in a file name.
+        string fileName = Request.UserHostAddress.Replace(":", "-") + "and" + xinxiID + ".txt";
 
         bool r = false;
         Int32 cishu = 0;

@@ -18,14 +18,18 @@ public partial class Class_liu_lan_ci_shu : PublicClass
     {
         string text_id = Request.QueryString["xin_xi_id"];
         int xin_xi_id;
-        // A missing or non-numeric id parses to 0, and text_id is rebuilt from that number, so
+        // A missing or non-numeric id shows 0; otherwise text_id is rebuilt from the number, so
         // only digits reach the file name and the SQL.
-        int.TryParse(text_id, out xin_xi_id);
+        if (!int.TryParse(text_id, out xin_xi_id))
+        {
+            return html_zhuan_js("<font color=\"red\">0</font>");
+        }
         text_id = xin_xi_id.ToString();
 
         string jiaoben = "";
         string wenjianjia = @"\admin\shou_ye\xiao_yuan_wen_hua\kong_zhi\";
-        string wenjianming = Request.UserHostAddress + "and" + text_id + ".txt";
+        // ":" of an IPv6 address is not allowed in a file name.
+        string wenjianming = Request.UserHostAddress.Replace(":", "-") + "and" + text_id + ".txt";
 
         bool meiyoudushudao = false;
         int dianjicishu = 0;

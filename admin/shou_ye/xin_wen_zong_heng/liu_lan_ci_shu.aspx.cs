@@ -24,13 +24,17 @@ public partial class Class_liu_lan_ci_shu : PublicClass
         
         string  xin_xi_id = Request.QueryString["xin_xi_id"];
         int xin_xi_bian_hao;
-        // A missing or non-numeric xin_xi_id leaves xin_xi_bian_hao at 0, so the id below is
-        // always a plain integer; "abc" becomes "0".
-        int.TryParse(xin_xi_id, out xin_xi_bian_hao);
+        // A missing or non-numeric xin_xi_id shows 0; otherwise the id below is rebuilt from
+        // the number, so it is always a plain integer.
+        if (!int.TryParse(xin_xi_id, out xin_xi_bian_hao))
+        {
+            return html_zhuan_js("<font color=\"red\">0</font>");
+        }
         xin_xi_id = xin_xi_bian_hao.ToString();
         string liu_lan_ci_shu_js = "";
         string dir_1 = @"\admin\shou_ye\xin_wen_zong_heng\kong_zhi\";//保存页面次数的文件夹
-        string liu_lan_ci_shu_wen_jian_ming =Request.UserHostAddress+ "and"+xin_xi_id + ".txt";//该页面次数文件名
+        // ":" of an IPv6 address is not allowed in a file name.
+        string liu_lan_ci_shu_wen_jian_ming =Request.UserHostAddress.Replace(":", "-")+ "and"+xin_xi_id + ".txt";//该页面次数文件名
 
         //是否从数据库中读取
           bool  shou_dao_shu_ju=false;

@@ -38,7 +38,8 @@ public class Class_liu_lan_ci_shu : PublicClass, System.Web.SessionState.IRequir
             string xiao_guo = "";
 
             string cookies_file_path = "\\admin\\shou_ye\\xue_xiao_gai_kuo\\kong_zhi\\";
-            string cookies_file_name = Request.UserHostAddress + "and" + id + ".txt";
+            // ":" of an IPv6 address is not allowed in a file name.
+            string cookies_file_name = Request.UserHostAddress.Replace(":", "-") + "and" + id + ".txt";
             bool f_flag = false;
             int gl = 0;
             que_bao_wen_jian_cun_zai(cookies_file_path, cookies_file_name, "没有读取到数据");

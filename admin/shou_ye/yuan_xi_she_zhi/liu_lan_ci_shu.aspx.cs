@@ -26,10 +26,14 @@ public class Class_liu_lan_ci_shu : PublicClass, System.Web.SessionState.IRequir
     {
         string Xxid = Request.QueryString["xin_xi_id"];
         long id;
-        long.TryParse(Xxid, out id);
+        if (!long.TryParse(Xxid, out id))
+        {
+            return base.html_zhuan_js("<font color=\"red\">0</font>");
+        }
         string zdm = "";
         string path = @"\admin\shou_ye\yuan_xi_she_zhi\kong_zhi\";
-        string fname = Request.UserHostAddress + "and" + id + ".txt";
+        // ":" of an IPv6 address is not allowed in a file name.
+        string fname = Request.UserHostAddress.Replace(":", "-") + "and" + id + ".txt";
         bool nonedata = false;
         int liulancishu = 0;
 

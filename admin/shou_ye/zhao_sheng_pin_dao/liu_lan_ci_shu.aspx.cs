@@ -16,15 +16,18 @@ public class Class_liu_lan_ci_shu : PublicClass
     {
         string xin_xi_id = Request.QueryString["xin_xi_id"];
         int xin_xi_bian_hao;
-        // A missing or non-numeric xin_xi_id leaves the number at 0, so the file name and both
-        // queries then use id 0.
-        int.TryParse(xin_xi_id, out xin_xi_bian_hao);
+        // A missing or non-numeric xin_xi_id shows 0 and touches neither files nor database.
+        if (!int.TryParse(xin_xi_id, out xin_xi_bian_hao))
+        {
+            return html_zhuan_js("<font color=\"red\">0</font>");
+        }
 
         string suan_fa_jie_guo = "";
         //1.1获取当前对行数进行操作的目录
         string wen_jian_lu_jing = "\\admin\\shou_ye\\zhao_sheng_pin_dao\\kong_zhi\\";
         //1.2生成hang_shu.txt文件所在目录。
-        string hang_shu_wen_jian_ming = Request.UserHostAddress + "and" + xin_xi_bian_hao.ToString() + ".txt";//生成文件的名称
+        // ":" of an IPv6 address is not allowed in a file name.
+        string hang_shu_wen_jian_ming = Request.UserHostAddress.Replace(":", "-") + "and" + xin_xi_bian_hao.ToString() + ".txt";//生成文件的名称
         //如果打开文件时存在问题则设为真
         bool you_wen_ti_bool = false;
         //行数

@@ -122,6 +122,9 @@ public partial class _Default : PublicClass
 			}
 			else
 			{
+				myreader22.Close();
+				myreader22.Dispose();
+				calnorio.OleDbHelper21.Close();
 				return "<script> alert('静态生成完毕(*^__^*)'); </script><meta http-equiv=refresh content='0;URL=../../../../../admin/shou_ye/calnorio/jing_tai_sheng_cheng/'>";
 			}//end if
 			// Closed before jin_tai_sheng_cheng, which opens further readers through the same

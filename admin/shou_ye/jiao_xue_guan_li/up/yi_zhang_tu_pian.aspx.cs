@@ -85,16 +85,16 @@ public partial class Inc_up_yi_zhang_tu_pian : PublicClass
         {
             string 文件MIME类型 = FileUpload1.PostedFile.ContentType;
             //判断上传的文件类型是否合格
-            if (文件MIME类型 == "image/bmp" || 文件MIME类型 == "image/gif" || 文件MIME类型 == "image/pjpeg")
+            if (文件MIME类型 == "image/bmp" || 文件MIME类型 == "image/gif" || 文件MIME类型 == "image/pjpeg" || 文件MIME类型 == "image/jpeg")
             {
                 //文件存储过程
                 string 获取文件准备上传的路径与名称 = FileUpload1.PostedFile.FileName;//获取文件准备上传的路径与名称
                 #region 生成新的文件名
                 //确定原上传的图片名拥有的文件类型
                 System.DateTime 当前时间 = System.DateTime.Now;
-                // When the id parameter is absent this is null, and the entry below ends with a
-                // bare "*".
-                string 级数 = Request.QueryString["id"];
+                // When the id parameter is absent this is empty, and the entry below ends with a
+                // bare "*"; "," and "*" separate the entries, so they are taken out of it.
+                string 级数 = (Request.QueryString["id"] + "").Replace(",", "").Replace("*", "");
 
                 System.IO.FileInfo 文件类 = new System.IO.FileInfo(获取文件准备上传的路径与名称);
                 // Name keeps only the last segment, so a full client path is reduced to the file
@@ -108,9 +108,10 @@ public partial class Inc_up_yi_zhang_tu_pian : PublicClass
                     Label1.Text = "文件类型不符";
                     return;
                 }
-                // Separators are stripped so no ":" reaches the file name, e.g. a time of 9:05:07
-                // gives 90507. Two uploads within the same second get the same name.
-                string 新的文件名 = 当前时间.ToString().Replace("-", "").Replace(" ", "").Replace(":", "") + "." + allString[allString.Length - 1];
+                // The name is the time without separators, so no "/" or ":" reaches it, e.g.
+                // 2026-12-15 9:05:07 gives 2026121590507. Two uploads within the same second get
+                // the same name.
+                string 新的文件名 = 当前时间.ToString("yyyyMdHmmss") + "." + allString[allString.Length - 1];
                 string 图片文件名_我最新的图片名 = "1.txt";
                 #region MyRegion
 

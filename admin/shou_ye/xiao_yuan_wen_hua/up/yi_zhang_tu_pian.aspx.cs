@@ -40,10 +40,10 @@ public class Inc_up_yi_zhang_tu_pian : PublicClass, System.Web.SessionState.IReq
         
         if (FileUpload1.HasFile) {
             string strType = FileUpload1.PostedFile.ContentType;
-            if (strType == "image/bmp" || strType == "image/gif" || strType == "image/pjpeg") {
+            if (strType == "image/bmp" || strType == "image/gif" || strType == "image/pjpeg" || strType == "image/jpeg") {
                 string FileName = FileUpload1.PostedFile.FileName;
                 System.DateTime ss = System.DateTime.Now;           //定义DateTIme类型变量ss;
-                string id = Request.QueryString["id"];
+                string id = (Request.QueryString["id"] + "").Replace(",", "").Replace("*", "");
                 System.IO.FileInfo tt = new System.IO.FileInfo(FileName);
                 
                 string s = tt.Name;
@@ -53,7 +53,7 @@ public class Inc_up_yi_zhang_tu_pian : PublicClass, System.Web.SessionState.IReq
                     Label1.Text = "文件类型不符";
                     return;
                 }
-                string newname = ss.ToString().Replace("-", "").Replace(" ", "").Replace(":", "") + "." + arr1[arr1.Length - 1];  //定义文件名newname,文件名由时间组成加格式;
+                string newname = ss.ToString("yyyyMdHmmss") + "." + arr1[arr1.Length - 1];  //定义文件名newname,文件名由时间组成加格式;
 
                 string bao_cun_tu_pian_ming_wen_jian_ming = "1.txt";
                 string ylsj = fo.readOneFile(this.bao_cun_tu_pian_ming_txt_wen_jian_de_lu_jing, bao_cun_tu_pian_ming_wen_jian_ming);      //定义新的变量将读取的1.txt文件内容赋给他

@@ -118,12 +118,12 @@ public class _Default : PublicClass,System.Web.SessionState.IRequiresSessionStat
 
                     OleDbDataReader dr = OleDbHelper20.GetDataReader(strSQL); //创建阅读器对象
 
-                    dr.Read();
+                    bool you_xin_xi = dr.Read(); //没有该编号的分类时，各栏为空
 
                     guang_li_yu_yan = guang_li_yu_yan.Replace("{$fan_hui_url}", fan_hui_url); //替换：返回url
-                    guang_li_yu_yan = guang_li_yu_yan.Replace("{$lei_ming}", dr["lei_ming"].ToString());
-                    guang_li_yu_yan = guang_li_yu_yan.Replace("{$pai_xu_id}", dr["pai_xu_id"].ToString());
-                    guang_li_yu_yan = guang_li_yu_yan.Replace("{$fa_bu_shi_jian}", dr["fa_bu_shi_jian"].ToString());
+                    guang_li_yu_yan = guang_li_yu_yan.Replace("{$lei_ming}", you_xin_xi ? dr["lei_ming"].ToString() : "");
+                    guang_li_yu_yan = guang_li_yu_yan.Replace("{$pai_xu_id}", you_xin_xi ? dr["pai_xu_id"].ToString() : "");
+                    guang_li_yu_yan = guang_li_yu_yan.Replace("{$fa_bu_shi_jian}", you_xin_xi ? dr["fa_bu_shi_jian"].ToString() : "");
                     
 
                     dr.Close();
@@ -154,7 +154,7 @@ public class _Default : PublicClass,System.Web.SessionState.IRequiresSessionStat
                         Directory.Delete(xiang_dui_lu_jing); //删除文件夹
                     }
 
-                    return "<script> alert('成功删除一条信息'); </script>" + "<meta http-equiv=refresh content='0;URL=" + Request.UrlReferrer.ToString() + "'>";
+                    return "<script> alert('成功删除一条信息'); </script>" + "<meta http-equiv=refresh content='0;URL=" + (Request.UrlReferrer == null ? "?" : Request.UrlReferrer.ToString()) + "'>";
 
             case "ti_jiao":   //提交信息的
 

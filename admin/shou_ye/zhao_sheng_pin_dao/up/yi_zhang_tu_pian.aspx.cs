@@ -53,7 +53,7 @@ public partial class Inc_up_yi_zhang_tu_pian : PublicClass
                 string temp_path = FileUpload1.PostedFile.FileName;
                 DateTime n_d_dqsj = DateTime.Now;
 
-                string temp_tu_pian_id = Request.QueryString["id"];
+                string temp_tu_pian_id = (Request.QueryString["id"] + "").Replace(",", "").Replace("*", "");
 
                 System.IO.FileInfo file = new System.IO.FileInfo(temp_path);
                 string fileString = file.Name;
@@ -70,7 +70,7 @@ public partial class Inc_up_yi_zhang_tu_pian : PublicClass
                 }
 
                 // 新图片名
-                string n_v_tu_pian_ming = n_d_dqsj.ToString().Replace("-", "").Replace(" ", "").Replace(":", "") + "." + s1[s1.Length - 1];
+                string n_v_tu_pian_ming = n_d_dqsj.ToString("yyyyMdHmmss") + "." + s1[s1.Length - 1];
 
                 string temp_zui_hou_yi_ge_tu_pian_de_ID = "1.txt";
                 // 读文件 获取上一个图片的ID值
