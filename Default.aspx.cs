@@ -397,7 +397,8 @@ public class _Default : PublicClass, System.Web.SessionState.IRequiresSessionSta
         #endregion
         #region 教学管理
         string jiao_xue_guan_li_biao_qian = "";
-        sql = "select top 8 id,biao_ti,fen_lei_id,fa_bu_shi_jian from [wen_zhang]  where fen_lei_id = 15 order by id desc";//降序
+        // The channel's newest listed articles of every category, as the 教学管理 page lists them.
+        sql = "select top 8 id,biao_ti,fen_lei_id,fa_bu_shi_jian from [wen_zhang]  where zhuang_tai = 0 order by id desc";//降序
         OleDbDataReader jiao_xue_guan_li = OleDbHelper19.GetDataReader(sql);             //读取SQL语句
         while (jiao_xue_guan_li.Read())
         {
@@ -469,9 +470,9 @@ public class _Default : PublicClass, System.Web.SessionState.IRequiresSessionSta
         pageStr = pageStr.Replace("{$biao_ti}", "示例学府,示例学府招聘,示例学府校长,示例学府论坛,示例学府就业网   示例学府工程分校   示例学府图书馆");
         #endregion
         #region 换域名
-        // The host of the request that builds the page is written into it, and the cached copy
-        // carries that host to every later request until it is rebuilt.
-        pageStr = pageStr.Replace("{$yu_ming}", Request.Url.Host);
+        // The page is kept in the cache, so the request's Host header is not written into it: the
+        // visitor's browser writes the host it opened the page on.
+        pageStr = pageStr.Replace("{$yu_ming}", "<script type=\"text/javascript\">document.write(location.hostname);</script>");
         #endregion
         #region  首页文字友情链接（包括动态生成）
         sql = "select top 30 link_ming,link_url from [link] where lian_jie_lei_xing = 0";

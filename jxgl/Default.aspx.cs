@@ -247,10 +247,11 @@ public class _Default : PublicClass
     {
         string[] jie_guo = new string[] { "", "" };
         string ye_ma = base.Request.QueryString["ye"];
-        // dang_qian_ye keeps the raw value, 0 when ye is absent, and goes to fen_ye_lan; only
-        // ye_hao is defaulted to 1.
-        int dang_qian_ye = Convert.ToInt32(ye_ma);
-        if (ye_ma == "" || ye_ma == null || ye_ma == "0")
+        // dang_qian_ye keeps the raw value, 0 when ye is absent, empty or not a number, and goes to
+        // fen_ye_lan; only ye_hao is defaulted to 1.
+        int dang_qian_ye;
+        int.TryParse(ye_ma, out dang_qian_ye);
+        if (dang_qian_ye == 0)
         {
             ye_ma = "1";
         }
@@ -284,7 +285,7 @@ public class _Default : PublicClass
                 base.shuo_ming = base.shuo_ming + "," + hang["biao_ti"].ToString();
                 if (base.shuo_ming.Length > 80)
                 {
-                    base.ti_qu_zi_fu(base.shuo_ming, 80);
+                    base.shuo_ming = base.ti_qu_zi_fu(base.shuo_ming, 80);
                 }
             }
             jie_guo[0] += "<tr onmouseover=\"className='A'\" onmouseout=\"className='V'\"><td height=\"25\">";

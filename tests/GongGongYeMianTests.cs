@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Net;
 using System.Text.RegularExpressions;
 using NUnit.Framework;
 
@@ -41,7 +42,8 @@ public class GongGongYeMianTests
         Site.Sql("xin_wen_zong_heng", "delete from wen_zhang; insert into wen_zhang (id, biao_ti, fen_lei_id, fa_bu_shi_jian) values"
             + " (1, '综合新闻一二三四五六七八九十一二三四五六', 8, ''), (2, '学院新闻', 11, ''), (3, '教学动态', 9, '2026-12-3 8:00:00'), (4, '错类甲', 15, '')");
         Site.Sql("guo_ji_jiao_liu", "delete from wen_zhang; insert into wen_zhang (id, biao_ti, fen_lei_id) values (1, '就业动态', 15), (2, '就业指导', 16), (3, '错类乙', 8)");
-        Site.Sql("jiao_xue_guan_li", "delete from wen_zhang; insert into wen_zhang (id, biao_ti, fen_lei_id, fa_bu_shi_jian) values (1, '教学管理', 15, ''), (2, '错类丙', 9, '')");
+        Site.Sql("jiao_xue_guan_li", "delete from wen_zhang; insert into wen_zhang (id, biao_ti, fen_lei_id, fa_bu_shi_jian, zhuang_tai) values"
+            + " (1, '教学管理', 15, '', 0), (2, '教学其他', 9, '', 0), (3, '错类丙', 15, '', 1)");
         string ye = Ye("/");
         StringAssert.Contains("职业学校", ye);
         StringAssert.Contains("学府路1号", ye);
@@ -53,6 +55,7 @@ public class GongGongYeMianTests
         StringAssert.Contains("gjjl/15/n1/", ye);
         StringAssert.Contains("gjjl/16/n2/", ye);
         StringAssert.Contains("jxgl/15/n1/", ye);
+        StringAssert.Contains("jxgl/9/n2/", ye);
         foreach (string cuo in new[] { "错类甲", "错类乙", "错类丙", "bc.gif" })
         {
             StringAssert.DoesNotContain(cuo, ye);
@@ -127,6 +130,35 @@ public class GongGongYeMianTests
         ye = Ye("/jxgl/?fen_lei_id=abc");
         Assert.AreEqual(12, Shu(ye, "title=\"文章"));
         StringAssert.Contains("<a href=\"?ye=2\">", ye);
+    }
+
+    [Test]
+    public void List_takes_an_empty_or_non_numeric_page_as_page_1()
+    {
+        Lie_biao_shu_ju();
+        foreach (string ye in new[] { Ye("/jxgl/?ye="), Ye("/jxgl/?ye=abc") })
+        {
+            Assert.AreEqual(12, Shu(ye, "title=\"文章"));
+            StringAssert.Contains("<b>1</b>", ye);
+        }
+    }
+
+    [Test]
+    public void Home_keeps_no_request_host_in_its_kept_copy()
+    {
+        try
+        {
+            File.WriteAllText(Site.Path("App_Data/gen_xin.txt"), "60,6");
+            File.Delete(Site.Path("huan_cun/Default.html"));
+            HttpWebRequest r = (HttpWebRequest)WebRequest.Create(Site.Url + "/");
+            r.Host = "jia.example";
+            r.GetResponse().Close();
+            StringAssert.DoesNotContain("jia.example", Ye("/"));
+        }
+        finally
+        {
+            File.WriteAllText(Site.Path("App_Data/gen_xin.txt"), "0,5");
+        }
     }
 
     [Test]

@@ -97,12 +97,12 @@ public class ZhaoShengTests
     [Test]
     public void The_admission_query_finds_a_registration_by_its_name_and_status()
     {
-        Site.Sql("bao_ming", "delete from bao_ming");
+        Site.Sql("bao_ming", "delete from bao_ming; insert into bao_ming (u_name, idnum, t_bianhao, zhuang_tai) values ('张三', '0', '0', 1)");
         Browser b = new Browser();
         Bao_ming(b, "李四");
         StringAssert.Contains("<img src=\"/zspd/yan_zheng_ma.aspx\">", b.Get("/zspd/lu_qu_cha_xun/"));
         StringAssert.Contains("李四</font>你还没有被录取", Lu_qu(b, "李四", Ma(b)));
-        Site.Sql("bao_ming", "update bao_ming set zhuang_tai = 1");
+        Site.Sql("bao_ming", "update bao_ming set zhuang_tai = 1 where u_name = '李四'");
         StringAssert.Contains("李四</font>恭喜您被录取了", Lu_qu(b, "李四", Ma(b)));
     }
 
@@ -148,6 +148,64 @@ public class ZhaoShengTests
             StringAssert.Contains("alert('验证码输入错误请 重新填写')", da);
             StringAssert.DoesNotContain("李四", da);
             StringAssert.DoesNotContain("王小明", da);
+        }
+    }
+
+    [Test]
+    public void With_no_code_in_the_session_both_queries_answer_the_alert_sending_back_to_the_referrer_as_text()
+    {
+        foreach (string path in new[] { "/zspd/lu_qu_cha_xun/", "/zspd/zheng_shu_cha_xun/" })
+        {
+            Browser b = new Browser();
+            b.Headers["Referer"] = Site.Url + path + "?a='b";
+            string da = b.Post(path, "xing_wei", "lu_qu_cha_xun", "u_name", "李四", "yan_zheng_ma", "1234");
+            StringAssert.Contains("alert('验证码输入错误请 重新填写')", da, path);
+            StringAssert.Contains("URL=" + Site.Url + path + "?a=&#39;b'>", da, path);
+        }
+    }
+
+    [Test]
+    public void Query_pages_show_the_school_contact_on_the_form_and_the_answer()
+    {
+        Site.Sql("guang_li_yuan", "update guang_li_yuan set di_zhi = '学府路1号' where id = 1");
+        Browser b = new Browser();
+        string ma = Ma(b);
+        foreach (string da in new[] { b.Get("/zspd/lu_qu_cha_xun/"), b.Get("/zspd/zheng_shu_cha_xun/"), Lu_qu(b, "无此人", ma), Zheng_shu(b, "无此人", "0", ma) })
+        {
+            StringAssert.Contains("学府路1号", da);
+            StringAssert.DoesNotContain("{$", da);
+        }
+    }
+
+    [Test]
+    public void With_a_page_cache_posted_forms_are_answered_fresh_and_not_kept()
+    {
+        Site.Sql("bao_ming", "delete from bao_ming");
+        Site.Sql("zheng_shu", "delete from zheng_shu; insert into zheng_shu (u_name, zheng_shu) values ('王小明', 'ZS2023')");
+        try
+        {
+            File.WriteAllText(Site.Path("App_Data/gen_xin.txt"), "60,6");
+            foreach (string p in new[] { "zxbm", "lu_qu_cha_xun", "zheng_shu_cha_xun" })
+            {
+                File.Delete(Site.Path("zspd/" + p + "/huan_cun/Default.html"));
+            }
+            Browser b = new Browser();
+            StringAssert.Contains("alert('报名成功')", Bao_ming(b, "李四"));
+            StringAssert.Contains("name=\"u_name\"", b.Get("/zspd/zxbm/"));
+            StringAssert.Contains("alert('报名成功')", Bao_ming(b, "李四"));
+            Assert.AreEqual(2L, Site.Sql("bao_ming", "select count(*) from bao_ming"));
+            string ma = Ma(b);
+            string cuo = ((int.Parse(ma) + 1) % 10000).ToString("0000");
+            StringAssert.Contains("alert(", Lu_qu(b, "李四", cuo));
+            StringAssert.Contains("name=\"u_name\"", b.Get("/zspd/lu_qu_cha_xun/"));
+            StringAssert.Contains("李四</font>你还没有被录取", Lu_qu(b, "李四", ma));
+            StringAssert.Contains("&nbsp; 王小明</td>", Zheng_shu(b, "王小明", "ZS2023", ma));
+            StringAssert.Contains("name=\"u_name\"", b.Get("/zspd/zheng_shu_cha_xun/"));
+            StringAssert.Contains("alert(", Zheng_shu(b, "王小明", "ZS2023", cuo));
+        }
+        finally
+        {
+            File.WriteAllText(Site.Path("App_Data/gen_xin.txt"), "0,5");
         }
     }
 }

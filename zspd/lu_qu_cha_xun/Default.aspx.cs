@@ -86,6 +86,11 @@ public class _Default : PublicClass, System.Web.SessionState.IRequiresSessionSta
        
 
         ping_dao_ming = "录取查询";
+        // A posted query is answered fresh each time and is neither read from nor kept in the cache.
+        if (get_url_or_form_zhi("xing_wei", "") != "")
+        {
+            return shou_ye() + fang_dao_ban("no", "yes");
+        }
         //取出url中的本页英文名
         string pageName = Request.Url.AbsoluteUri;
         // A query string after ".aspx?" is passed through liu_zi_mu_he_shu_zi to name the cache
@@ -155,6 +160,22 @@ public class _Default : PublicClass, System.Web.SessionState.IRequiresSessionSta
     {
         #region 行为参数
         string url_str = get_url_or_form_zhi("xing_wei", "");
+        #endregion
+
+        #region 模板
+        // The templates are read first, so the company block below fills their placeholders.
+        if (url_str == "")
+        {
+            pageStr = fo.readOneFile("\\mo_ban\\wen_zhang\\", "tou.html");
+            pageStr = pageStr + fo.readOneFile("\\mo_ban\\lu_qu_cha_xun\\", "Default.html");
+            pageStr = pageStr + fo.readOneFile("\\mo_ban\\", "wei.html");
+        }
+        else if (url_str == "lu_qu_cha_xun")
+        {
+            pageStr = fo.readOneFile("\\mo_ban\\wen_zhang\\", "tou.html");
+            pageStr = pageStr + fo.readOneFile("\\mo_ban\\lu_qu_cha_xun\\", "cha_xun_jie_guo.html");
+            pageStr = pageStr + fo.readOneFile("\\mo_ban\\", "wei.html");
+        }
         #endregion
 
         #region 公司基本资料
@@ -231,16 +252,6 @@ public class _Default : PublicClass, System.Web.SessionState.IRequiresSessionSta
         if (url_str == "")
         {
             //查询表单
-           
-                pageStr = fo.readOneFile("\\mo_ban\\wen_zhang\\", "tou.html");
-
-
-                pageStr = pageStr + fo.readOneFile("\\mo_ban\\lu_qu_cha_xun\\", "Default.html");
-
-
-
-
-            pageStr = pageStr + fo.readOneFile("\\mo_ban\\", "wei.html");
             pageStr = pageStr.Replace("{$wen_zi_link_hang}", "");
             pageStr = pageStr.Replace("{$tu_pian_link_hang}", "");
         }
@@ -257,19 +268,14 @@ public class _Default : PublicClass, System.Web.SessionState.IRequiresSessionSta
             }
             if (Session["yan_zheng_ma"] == null || Session["yan_zheng_ma"].ToString() != yan_zheng_ma)//如果 2次验证码不匹配     
             {
-                return "<script> alert('验证码输入错误请 重新填写'); </script><meta http-equiv=refresh content='0;URL=" + Request.UrlReferrer.ToString() + "'>";
+                return "<script> alert('验证码输入错误请 重新填写'); </script><meta http-equiv=refresh content='0;URL=" + HttpUtility.HtmlEncode(Request.UrlReferrer + "") + "'>";
             }
-            //基本框架
-            pageStr = fo.readOneFile("\\mo_ban\\wen_zhang\\", "tou.html");
-            //基本框架
-            pageStr = pageStr + fo.readOneFile("\\mo_ban\\lu_qu_cha_xun\\", "cha_xun_jie_guo.html");
-
-
-            pageStr = pageStr + fo.readOneFile("\\mo_ban\\", "wei.html");
             //接收查询条件：姓名、身份证号、准考证号
-            string u_name = get_url_or_form_zhi("u_name", "0");
-            string idnum = get_url_or_form_zhi("idnum", "0");
-            string t_bianhao = get_url_or_form_zhi("t_bianhao", "0");
+            // A blank field stays "", not "0": registration and its back-office form store a blank
+            // field as "0", so "0" would match another registrant's row.
+            string u_name = get_url_or_form_zhi("u_name", "");
+            string idnum = get_url_or_form_zhi("idnum", "");
+            string t_bianhao = get_url_or_form_zhi("t_bianhao", "");
 
             string zhuang_tai = "";
 

@@ -89,13 +89,16 @@ public class _Default : PublicClass, System.Web.SessionState.IRequiresSessionSta
        
         wen_jian_jia = "zspd\\zheng_shu_cha_xun";
         ping_dao_ming = "证书查询";
-
+        // A posted lookup is answered fresh each time and is neither read from nor kept in the cache.
+        if (get_url_or_form_zhi("xing_wei", "") != "")
+        {
+            return shou_ye() + fang_dao_ban("no", "yes");
+        }
 
         
         #region 静态缓存相关
 
-        // The cache key comes only from the URL, so requests whose values arrive in form fields
-        // share one file with the plain URL.
+        // The cache key comes only from the URL; posted lookups never reach it (see above).
         string url_wen_jian_ming = Request.Url.AbsoluteUri;
 
         // Without ".aspx?" in the URL, the cache file is always Default.html. With it, the text
@@ -172,6 +175,20 @@ public class _Default : PublicClass, System.Web.SessionState.IRequiresSessionSta
         // An empty xing_wei shows the lookup form, and "lu_qu_cha_xun" runs the lookup. Any other
         // value loads no template.
         string chuan_dxing_fen= get_url_or_form_zhi("xing_wei","");
+
+        // The templates are read first, so the configuration block below fills their placeholders.
+        if (chuan_dxing_fen == "")
+        {
+            pageStr = fo.readOneFile("\\mo_ban\\wen_zhang\\", "tou.html");
+            pageStr += fo.readOneFile("\\mo_ban\\zheng_shu_cha_xun\\", "Default.html");
+            pageStr += fo.readOneFile("\\mo_ban\\", "wei.html");
+        }
+        else if (chuan_dxing_fen == "lu_qu_cha_xun")
+        {
+            pageStr = fo.readOneFile("\\mo_ban\\wen_zhang\\", "tou.html");
+            pageStr += fo.readOneFile("\\mo_ban\\zheng_shu_cha_xun\\", "cha_xun_jie_guo.html");
+            pageStr += fo.readOneFile("\\mo_ban\\", "wei.html");
+        }
         #region 读取配置信息块
 
         sql = "select gong_si_qu_yu,lian_xi_ren,di_zhi,dian_hua1,dian_hua2,dian_hua3,you_xiang,bie_an,wan_zhan_ming"
@@ -265,12 +282,6 @@ public class _Default : PublicClass, System.Web.SessionState.IRequiresSessionSta
 
         if (chuan_dxing_fen == "")
         {
-            // Head, body and footer templates replace pageStr entirely, so the placeholders are
-            // filled only by later Replace calls.
-            pageStr = fo.readOneFile("\\mo_ban\\wen_zhang\\", "tou.html");
-            pageStr += fo.readOneFile("\\mo_ban\\zheng_shu_cha_xun\\", "Default.html");
-            pageStr += fo.readOneFile("\\mo_ban\\", "wei.html");
-            
             //替换可能涉及搜索引擎的项目
             pageStr = pageStr.Replace("{$wen_zi_link_hang}", "");
             pageStr = pageStr.Replace("{$tu_pian_link_hang}", "");
@@ -292,21 +303,15 @@ public class _Default : PublicClass, System.Web.SessionState.IRequiresSessionSta
                 {
                     yanzhengma = "无";
                 }
-                // The captcha answer must already be in Session before a lookup is posted, or
-                // ToString on a null entry throws. A missing form field becomes "无", so the form
-                // must send the field for the comparison to succeed.
-                if (Session["yan_zheng_ma"].ToString() != yanzhengma)
+                // A session with no captcha answer (e.g. expired) fails the check. A missing form
+                // field becomes "无", so the form must send the field for the comparison to succeed.
+                if (Session["yan_zheng_ma"] == null || Session["yan_zheng_ma"].ToString() != yanzhengma)
                 {
-                    // This return needs a Referer header, because UrlReferrer is null without one.
-                    // The alert plus zero-second refresh sends the visitor back to the form.
-                    return "<script> alert('验证码输入错误请 重新填写'); </script><meta http-equiv=refresh content='0;URL=" + Request.UrlReferrer.ToString() + "'>";
+                    // The alert plus zero-second refresh sends the visitor back to the referring
+                    // page, or reloads this one when there is no Referer header.
+                    return "<script> alert('验证码输入错误请 重新填写'); </script><meta http-equiv=refresh content='0;URL=" + HttpUtility.HtmlEncode(Request.UrlReferrer + "") + "'>";
                 }
 
-               
-
-                pageStr = fo.readOneFile("\\mo_ban\\wen_zhang\\", "tou.html");
-                pageStr += fo.readOneFile("\\mo_ban\\zheng_shu_cha_xun\\", "cha_xun_jie_guo.html");
-                pageStr += fo.readOneFile("\\mo_ban\\", "wei.html");
 
 
                 

@@ -49,6 +49,11 @@ public class _Default : PublicClass, IRequiresSessionState //继承自PublicClas
 
         wen_jian_jia = "zspd\\zxbm";
         ping_dao_ming = "在线报名";
+        //提交的报名每次都要执行，不读也不写缓存
+        if (get_url_or_form_zhi("xing_wei", "") != "")
+        {
+            return shou_ye() + fang_dao_ban("no", "yes");
+        }
         string dang_qian_wei_zhi = Request.Url.AbsoluteUri;
         if (dang_qian_wei_zhi.Replace(".aspx?", "*") != dang_qian_wei_zhi)
         {
@@ -229,7 +234,7 @@ if(dataReader["qq3"].ToString()!=""){
                 bao_ming.OleDbHelper27.ExecuteCmd(sql);
                 bao_ming.OleDbHelper27.Close();
                 //关闭链接
-                return "<script> alert('报名成功'); </script><meta http-equiv=refresh content='0;URL="+HttpUtility.HtmlEncode(Request.UrlReferrer.ToString())+"'>";
+                return "<script> alert('报名成功'); </script><meta http-equiv=refresh content='0;URL="+HttpUtility.HtmlEncode(Request.UrlReferrer + "")+"'>";
 
             default:
                 break;
@@ -297,7 +302,7 @@ if(dataReader["qq3"].ToString()!=""){
                 shuo_ming = shuo_ming+"," + dataTable.Rows[i]["biao_ti"].ToString();
                 if(shuo_ming.Length > 80)
                 {
-                    ti_qu_zi_fu(shuo_ming, 80);
+                    shuo_ming = ti_qu_zi_fu(shuo_ming, 80);
                 }
             }
             fan_hui_shu_zu[0] = fan_hui_shu_zu[0] + "<tr onmouseover=\"className='A'\" onmouseout=\"className='V'\"><td height=\"25\">";
