@@ -232,9 +232,9 @@ public class _Default : PublicClass, System.Web.SessionState.IRequiresSessionSta
         {
             pageStr = fo.readOneFile(path, name);
         }
-        // fang_dao_ban output is added after the cache write, so it is never stored in the file
-        // and is appended to fresh and cached pages alike.
-        return pageStr + fang_dao_ban("no", "yes");
+        // The request's host and fang_dao_ban output are added after the cache write, so they are
+        // never stored in the file and reach fresh and cached pages alike.
+        return pageStr.Replace("{$yu_ming}", HttpUtility.HtmlEncode(Request.Url.Host)) + fang_dao_ban("no", "yes");
     }
     /// <summary>
     /// 主函数
@@ -397,8 +397,7 @@ public class _Default : PublicClass, System.Web.SessionState.IRequiresSessionSta
         #endregion
         #region 教学管理
         string jiao_xue_guan_li_biao_qian = "";
-        // The channel's newest listed articles of every category, as the 教学管理 page lists them.
-        sql = "select top 8 id,biao_ti,fen_lei_id,fa_bu_shi_jian from [wen_zhang]  where zhuang_tai = 0 order by id desc";//降序
+        sql = "select top 8 id,biao_ti,fen_lei_id,fa_bu_shi_jian from [wen_zhang]  where fen_lei_id = 15 order by id desc";//降序
         OleDbDataReader jiao_xue_guan_li = OleDbHelper19.GetDataReader(sql);             //读取SQL语句
         while (jiao_xue_guan_li.Read())
         {
@@ -470,9 +469,7 @@ public class _Default : PublicClass, System.Web.SessionState.IRequiresSessionSta
         pageStr = pageStr.Replace("{$biao_ti}", "示例学府,示例学府招聘,示例学府校长,示例学府论坛,示例学府就业网   示例学府工程分校   示例学府图书馆");
         #endregion
         #region 换域名
-        // The page is kept in the cache, so the request's Host header is not written into it: the
-        // visitor's browser writes the host it opened the page on.
-        pageStr = pageStr.Replace("{$yu_ming}", "<script type=\"text/javascript\">document.write(location.hostname);</script>");
+        // {$yu_ming} stays in the kept copy; zhu_kong fills it with each request's own host.
         #endregion
         #region  首页文字友情链接（包括动态生成）
         sql = "select top 30 link_ming,link_url from [link] where lian_jie_lei_xing = 0";

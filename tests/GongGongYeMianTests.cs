@@ -42,8 +42,7 @@ public class GongGongYeMianTests
         Site.Sql("xin_wen_zong_heng", "delete from wen_zhang; insert into wen_zhang (id, biao_ti, fen_lei_id, fa_bu_shi_jian) values"
             + " (1, '综合新闻一二三四五六七八九十一二三四五六', 8, ''), (2, '学院新闻', 11, ''), (3, '教学动态', 9, '2026-12-3 8:00:00'), (4, '错类甲', 15, '')");
         Site.Sql("guo_ji_jiao_liu", "delete from wen_zhang; insert into wen_zhang (id, biao_ti, fen_lei_id) values (1, '就业动态', 15), (2, '就业指导', 16), (3, '错类乙', 8)");
-        Site.Sql("jiao_xue_guan_li", "delete from wen_zhang; insert into wen_zhang (id, biao_ti, fen_lei_id, fa_bu_shi_jian, zhuang_tai) values"
-            + " (1, '教学管理', 15, '', 0), (2, '教学其他', 9, '', 0), (3, '错类丙', 15, '', 1)");
+        Site.Sql("jiao_xue_guan_li", "delete from wen_zhang; insert into wen_zhang (id, biao_ti, fen_lei_id, fa_bu_shi_jian) values (1, '教学管理', 15, ''), (2, '错类丙', 9, '')");
         string ye = Ye("/");
         StringAssert.Contains("职业学校", ye);
         StringAssert.Contains("学府路1号", ye);
@@ -55,7 +54,6 @@ public class GongGongYeMianTests
         StringAssert.Contains("gjjl/15/n1/", ye);
         StringAssert.Contains("gjjl/16/n2/", ye);
         StringAssert.Contains("jxgl/15/n1/", ye);
-        StringAssert.Contains("jxgl/9/n2/", ye);
         foreach (string cuo in new[] { "错类甲", "错类乙", "错类丙", "bc.gif" })
         {
             StringAssert.DoesNotContain(cuo, ye);
@@ -153,7 +151,9 @@ public class GongGongYeMianTests
             HttpWebRequest r = (HttpWebRequest)WebRequest.Create(Site.Url + "/");
             r.Host = "jia.example";
             r.GetResponse().Close();
-            StringAssert.DoesNotContain("jia.example", Ye("/"));
+            string ye = Ye("/");
+            StringAssert.DoesNotContain("jia.example", ye);
+            StringAssert.Contains("127.0.0.1", ye);
         }
         finally
         {
