@@ -50,9 +50,15 @@ namespace DRADERO.Data
             return zhi == DBNull.Value ? 0 : Convert.ToInt32(zhi);
         }
 
-        public static int ExecuteCmd(string sql)
+        /// <summary>Runs sql; its "?" marks take the values zhi, in order.</summary>
+        public static int ExecuteCmd(string sql, params object[] zhi)
         {
-            return new OleDbCommand(sql, Lian_jie()).ExecuteNonQuery();
+            OleDbCommand cmd = new OleDbCommand(sql, Lian_jie());
+            foreach (object z in zhi)
+            {
+                cmd.Parameters.AddWithValue(null, z);
+            }
+            return cmd.ExecuteNonQuery();
         }
 
         public static void Close()

@@ -37,6 +37,7 @@ namespace System.Data.OleDb
             return top.Success ? "select " + top.Groups[2].Value + " limit " + top.Groups[1].Value : sql;
         }
 
+        public SqliteParameterCollection Parameters { get { return sqlite.Parameters; } }
         public OleDbDataReader ExecuteReader() { return new OleDbDataReader(sqlite.ExecuteReader()); }
         public object ExecuteScalar() { return sqlite.ExecuteScalar(); }
         public int ExecuteNonQuery() { return sqlite.ExecuteNonQuery(); }

@@ -83,9 +83,9 @@ public class XueShengXingWeiTests
         Browser b = Deng_lu();
         string biao_dan = b.Get(Lian_jie(b.Get(ZS_BIAO), "修改").Replace("../", "/admin/xue_sheng_xing_wei/"));
         string id = Regex.Match(biao_dan, "name=\"zheng_shu_id\" value=\"([^\"]*)\"").Groups[1].Value;
-        StringAssert.Contains("信息修改成功", b.Post(ZS_XIU_GAI, "xing_wei", "ti_jiao", "zheng_shu_id", id, "u_name", "WangXin",
+        StringAssert.Contains("信息修改成功", b.Post(ZS_XIU_GAI, "xing_wei", "ti_jiao", "zheng_shu_id", id, "u_name", "O'Wang",
             "sex", "女", "xue_li", "专科", "zheng_shu", "ZS-78", "zhuang_tai", "0"));
-        Assert.AreEqual("Li WangXin", Site.Sql("zheng_shu", "select group_concat(u_name, ' ') from (select u_name from zheng_shu order by id)"));
+        Assert.AreEqual("Li O'Wang", Site.Sql("zheng_shu", "select group_concat(u_name, ' ') from (select u_name from zheng_shu order by id)"));
     }
 
     [Test]

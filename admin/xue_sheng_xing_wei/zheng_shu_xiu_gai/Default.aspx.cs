@@ -144,8 +144,11 @@ public partial class _Default : PublicClass {
                 int zheng_shu_id_1;
                 int.TryParse(zheng_shu_id, out zheng_shu_id_1);
                 if (zheng_shu_id_1 != 0) {
-                    sql = "update [zheng_shu] set u_name = '" + u_name_1 + "',idnum = '" + idnum_1 + "',sex = '" + sex_1 + "',ru_xue_shi_jian = '" + ru_xue_shi_jian_1 + "',bi_ye_shi_jian = '" + bi_ye_shi_jian_1 + "',zhuang_tai = '" + zhuang_tai_1 + "',xue_li = '" + xue_li_1 + "',zheng_shu = '" + zheng_shu_1 + "' where id = " + zheng_shu_id_1;
-                    zheng_shu.OleDbHelper28.ExecuteCmd(sql); zheng_shu.OleDbHelper28.Close();
+                    sql = "update [zheng_shu] set u_name = ?,idnum = ?,sex = ?,ru_xue_shi_jian = ?,bi_ye_shi_jian = ?,zhuang_tai = ?,xue_li = ?,zheng_shu = ? where id = ?";
+                    zheng_shu.OleDbHelper28.ExecuteCmd(sql, get_url_or_form_zhi("u_name", "0"), get_url_or_form_zhi("idnum", "0"), get_url_or_form_zhi("sex", "0"),
+                        get_url_or_form_zhi("ru_xue_shi_jian", "0"), get_url_or_form_zhi("bi_ye_shi_jian", "0"), get_url_or_form_zhi("zhuang_tai", "0"),
+                        get_url_or_form_zhi("xue_li", "0"), get_url_or_form_zhi("zheng_shu", "0"), zheng_shu_id_1);
+                    zheng_shu.OleDbHelper28.Close();
                     return "<script> alert('信息修改成功(*^__^*)'); </script><meta http-equiv=refresh content='0;URL=" + HttpUtility.HtmlEncode(fan_hui_url) + "'>";
                 }
                 sql = "insert into [zheng_shu](u_name,idnum,sex,ru_xue_shi_jian,bi_ye_shi_jian,zhuang_tai,xue_li,zheng_shu) values('" + u_name_1 + "','" + idnum_1 + "','" + sex_1 + "','" + ru_xue_shi_jian_1 + "','" + bi_ye_shi_jian_1 + "','" + zhuang_tai_1 + "','" + xue_li_1 + "','" + zheng_shu_1 + "')";
