@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using NUnit.Framework;
 
-/// <summary>Back office: department categories, static article pages, picture uploads (issue 7).</summary>
+/// <summary>Back office: department categories, static article pages, picture uploads.</summary>
 [TestFixture]
 public class HouTaiWenZhangTests
 {
