@@ -82,26 +82,26 @@ public partial class _Default : PublicClass
 			string biao_ti;
 			string nei_rong;
 			string fen_lei_id;
-			string td1;
-			string td2;
-			string td3;
-			string td4;
-			string td5;
-			string td6;
-			string td7;
-			string td8;
+			string tu_pian1;
+			string tu_pian_miao_shu1;
+			string tu_pian2;
+			string tu_pian_miao_shu2;
+			string tu_pian3;
+			string tu_pian_miao_shu3;
+			string tu_pian4;
+			string tu_pian_miao_shu4;
 			
 			biao_ti = "";
 			nei_rong = "";
 			fen_lei_id = "";
-			td1 = "";
-			td2 = "";
-			td3 = "";
-			td4 = "";
-			td5 = "";
-			td6 = "";
-			td7 = "";
-			td8 = "";
+			tu_pian1 = "";
+			tu_pian_miao_shu1 = "";
+			tu_pian2 = "";
+			tu_pian_miao_shu2 = "";
+			tu_pian3 = "";
+			tu_pian_miao_shu3 = "";
+			tu_pian4 = "";
+			tu_pian_miao_shu4 = "";
 			
 			string cha_xun = "select top 1 id,biao_ti,nei_rong,fen_lei_id,tu_pian1,tu_pian_miao_shu1,tu_pian2,tu_pian_miao_shu2,tu_pian3,tu_pian_miao_shu3,tu_pian4,tu_pian_miao_shu4 from [wen_zhang] where id > " + xin_xi_id3 + " order by id asc";
 			OleDbDataReader myreader22 = calnorio.OleDbHelper21.GetDataReader(cha_xun);
@@ -111,14 +111,14 @@ public partial class _Default : PublicClass
 				biao_ti = myreader22["biao_ti"].ToString();
 				nei_rong = myreader22["nei_rong"].ToString();
 				fen_lei_id = myreader22["fen_lei_id"].ToString();
-				td1 = myreader22["tu_pian1"].ToString();
-				td2 = myreader22["tu_pian_miao_shu1"].ToString();
-				td3 = myreader22["tu_pian2"].ToString();
-				td4 = myreader22["tu_pian_miao_shu2"].ToString();
-				td5 = myreader22["tu_pian3"].ToString();
-				td6 = myreader22["tu_pian_miao_shu3"].ToString();
-				td7 = myreader22["tu_pian4"].ToString();
-				td8 = myreader22["tu_pian_miao_shu4"].ToString();
+				tu_pian1 = myreader22["tu_pian1"].ToString();
+				tu_pian_miao_shu1 = myreader22["tu_pian_miao_shu1"].ToString();
+				tu_pian2 = myreader22["tu_pian2"].ToString();
+				tu_pian_miao_shu2 = myreader22["tu_pian_miao_shu2"].ToString();
+				tu_pian3 = myreader22["tu_pian3"].ToString();
+				tu_pian_miao_shu3 = myreader22["tu_pian_miao_shu3"].ToString();
+				tu_pian4 = myreader22["tu_pian4"].ToString();
+				tu_pian_miao_shu4 = myreader22["tu_pian_miao_shu4"].ToString();
 			}
 			else
 			{
@@ -135,7 +135,7 @@ public partial class _Default : PublicClass
 			string nei_rong_bi_qian;
 			// Image markup is appended after the body, so it also feeds the plain-text summary in
 			// jin_tai_sheng_cheng.
-			nei_rong_bi_qian = nei_rong + xian_shi_tu_pian(wen_jian_jia,td1,td2,td3,td4,td5,td6,td7,td8);
+			nei_rong_bi_qian = nei_rong + xian_shi_tu_pian(wen_jian_jia,tu_pian1,tu_pian_miao_shu1,tu_pian2,tu_pian_miao_shu2,tu_pian3,tu_pian_miao_shu3,tu_pian4,tu_pian_miao_shu4);
 			
 			string zhi_xing_jie_guo;
 			// The page is written to \quasarel\<fen_lei_id>\n<id>\Default.html. For example,
