@@ -187,22 +187,22 @@ public partial class _Default : PublicClass
 		nei_rong_qch1 = "";
 		// This strips tags. It splits on ">" and keeps only the text before any "<" in each piece.
 		// For example, "<p>Hi</p>" gives "<p", "Hi</p" and "", which join to "Hi".
-		string[] regex = System.Text.RegularExpressions.Regex.Split(nei_rong_qch, ">", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+		string[] fen_ge_shu_zu = System.Text.RegularExpressions.Regex.Split(nei_rong_qch, ">", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 		nei_rong_qch = "";
-		for (int i = 0; i < regex.Length; i++)
+		for (int i = 0; i < fen_ge_shu_zu.Length; i++)
 		{
-			nei_rong_qch1 = regex[i].Replace("<", "f4ytjsi6kols5u5");
+			nei_rong_qch1 = fen_ge_shu_zu[i].Replace("<", "f4ytjsi6kols5u5");
 			nei_rong_qch += System.Text.RegularExpressions.Regex.Split(nei_rong_qch1, "f4ytjsi6kols5u5", System.Text.RegularExpressions.RegexOptions.IgnoreCase)[0];
 		}
 		string nei_rong_qch2;
 		nei_rong_qch2 = "";
 		// This drops "{...}" runs the same way and removes every "&nbsp;". For example, "a{b}c"
 		// becomes "ac".
-		string[] regex2 = System.Text.RegularExpressions.Regex.Split(nei_rong_qch, "}", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+		string[] fen_ge_shu_zu2 = System.Text.RegularExpressions.Regex.Split(nei_rong_qch, "}", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 		nei_rong_qch = "";
-		for (int i = 0; i < regex2.Length; i++)
+		for (int i = 0; i < fen_ge_shu_zu2.Length; i++)
 		{
-			nei_rong_qch2 = regex2[i].Replace("{", "f4ytjsi6kols5u5");
+			nei_rong_qch2 = fen_ge_shu_zu2[i].Replace("{", "f4ytjsi6kols5u5");
 			nei_rong_qch += System.Text.RegularExpressions.Regex.Split(nei_rong_qch2, "f4ytjsi6kols5u5", System.Text.RegularExpressions.RegexOptions.IgnoreCase)[0];
 			nei_rong_qch = nei_rong_qch.Replace("&nbsp;", "");
 		}
