@@ -106,37 +106,37 @@ public class _Default : PublicClass, System.Web.SessionState.IRequiresSessionSta
                 		// ids are skipped. Example: xin_xi_id=5 gives "id > 4", which returns 5 or
                 		// the next existing id.
                 		readSql = "select top 1 id,biao_ti,nei_rong,fen_lei_id,tu_pian1,tu_pian_miao_shu1,tu_pian2,tu_pian_miao_shu2,tu_pian3,tu_pian_miao_shu3,tu_pian4,tu_pian_miao_shu4 from [wen_zhang] where id > " + num.ToString() +" order by id asc";//在执行
-                		System.Data.OleDb.OleDbDataReader jieguo_j146y = jiao_xue_guan_li.OleDbHelper19.GetDataReader(readSql);
+                		System.Data.OleDb.OleDbDataReader jieguo_wen_zhang = jiao_xue_guan_li.OleDbHelper19.GetDataReader(readSql);
 
-                        	if (jieguo_j146y.Read())
+                        	if (jieguo_wen_zhang.Read())
 				{
-					xin_xi_id = jieguo_j146y["id"].ToString();
-					biao_ti = jieguo_j146y["biao_ti"].ToString();
-                        		nei_rong = jieguo_j146y["nei_rong"].ToString();
-					fen_lei_id = jieguo_j146y["fen_lei_id"].ToString();
-                        		tu_pian_zi_fu_chuan1 = jieguo_j146y["tu_pian1"].ToString();
-                        		tu_pian_miao_shu1 = jieguo_j146y["tu_pian_miao_shu1"].ToString();
-                        		tu_pian_zi_fu_chuan2 = jieguo_j146y["tu_pian2"].ToString();
-                        		tu_pian_miao_shu2 = jieguo_j146y["tu_pian_miao_shu2"].ToString();
-                        		tu_pian_zi_fu_chuan3 = jieguo_j146y["tu_pian3"].ToString();
-                        		tu_pian_miao_shu3 = jieguo_j146y["tu_pian_miao_shu3"].ToString();
-                        		tu_pian_zi_fu_chuan4 = jieguo_j146y["tu_pian4"].ToString();
-                        		tu_pian_miao_shu4 = jieguo_j146y["tu_pian_miao_shu4"].ToString();
+					xin_xi_id = jieguo_wen_zhang["id"].ToString();
+					biao_ti = jieguo_wen_zhang["biao_ti"].ToString();
+                        		nei_rong = jieguo_wen_zhang["nei_rong"].ToString();
+					fen_lei_id = jieguo_wen_zhang["fen_lei_id"].ToString();
+                        		tu_pian_zi_fu_chuan1 = jieguo_wen_zhang["tu_pian1"].ToString();
+                        		tu_pian_miao_shu1 = jieguo_wen_zhang["tu_pian_miao_shu1"].ToString();
+                        		tu_pian_zi_fu_chuan2 = jieguo_wen_zhang["tu_pian2"].ToString();
+                        		tu_pian_miao_shu2 = jieguo_wen_zhang["tu_pian_miao_shu2"].ToString();
+                        		tu_pian_zi_fu_chuan3 = jieguo_wen_zhang["tu_pian3"].ToString();
+                        		tu_pian_miao_shu3 = jieguo_wen_zhang["tu_pian_miao_shu3"].ToString();
+                        		tu_pian_zi_fu_chuan4 = jieguo_wen_zhang["tu_pian4"].ToString();
+                        		tu_pian_miao_shu4 = jieguo_wen_zhang["tu_pian_miao_shu4"].ToString();
 				}
 				else
 					{
                 				// With no more rows the batch ends here. The reader and helper are
                 				// closed first because the close calls below are skipped by this
                 				// return.
-                				jieguo_j146y.Close();
-                				jieguo_j146y.Dispose();
+                				jieguo_wen_zhang.Close();
+                				jieguo_wen_zhang.Dispose();
                 				jiao_xue_guan_li.OleDbHelper19.Close();
 						return "<script> alert('静态生成完毕(*^__^*)'); </script><meta http-equiv=refresh content='0;URL=../../../../../admin/shou_ye/jiao_xue_guan_li/jing_tai_sheng_cheng/'>";
 					}
                 		// Closed before the later queries in jin_tai_sheng_cheng, which reopen
                 		// readers through the same helper.
-                		jieguo_j146y.Close();
-                		jieguo_j146y.Dispose();
+                		jieguo_wen_zhang.Close();
+                		jieguo_wen_zhang.Dispose();
                 		jiao_xue_guan_li.OleDbHelper19.Close();
 
 				// Images are appended before generation, so they become part of the page body.
@@ -221,63 +221,63 @@ public class _Default : PublicClass, System.Web.SessionState.IRequiresSessionSta
                         //信息
                         //---------------------------
                         sql = "select gong_si_qu_yu,lian_xi_ren,di_zhi,dian_hua1,dian_hua2,dian_hua3,you_xiang,bie_an,wan_zhan_ming,gong_zuo_shi_jian,yun_fei,mian_yun_fei,tong_ji_dai_ma,fu_wu_fan_wei,qq1,qq2,qq3 from [guang_li_yuan] where id = 1";
-                        System.Data.OleDb.OleDbDataReader jieguo_th142m = guang_li_yuan.OleDbHelper2.GetDataReader(sql);
+                        System.Data.OleDb.OleDbDataReader jieguo_she_zhi = guang_li_yuan.OleDbHelper2.GetDataReader(sql);
 
 
                         // A row with id 1 must exist. The result of Read is not checked, so
                         // reading the columns below fails without it.
-                        jieguo_th142m.Read();
-                        pageStr = pageStr.Replace("{$gong_si_qu_yu}", huan_yuan_te_shu_fu_hao(jieguo_th142m["gong_si_qu_yu"].ToString()));
-                        pageStr = pageStr.Replace("{$lian_xi_ren}", huan_yuan_te_shu_fu_hao(jieguo_th142m["lian_xi_ren"].ToString()));
-                        pageStr = pageStr.Replace("{$di_zhi}", huan_yuan_te_shu_fu_hao(jieguo_th142m["di_zhi"].ToString()));
-                        pageStr = pageStr.Replace("{$dian_hua1}", huan_yuan_te_shu_fu_hao(jieguo_th142m["dian_hua1"].ToString()));
+                        jieguo_she_zhi.Read();
+                        pageStr = pageStr.Replace("{$gong_si_qu_yu}", huan_yuan_te_shu_fu_hao(jieguo_she_zhi["gong_si_qu_yu"].ToString()));
+                        pageStr = pageStr.Replace("{$lian_xi_ren}", huan_yuan_te_shu_fu_hao(jieguo_she_zhi["lian_xi_ren"].ToString()));
+                        pageStr = pageStr.Replace("{$di_zhi}", huan_yuan_te_shu_fu_hao(jieguo_she_zhi["di_zhi"].ToString()));
+                        pageStr = pageStr.Replace("{$dian_hua1}", huan_yuan_te_shu_fu_hao(jieguo_she_zhi["dian_hua1"].ToString()));
                         // The separator is added even when the second or third number is empty.
-                        pageStr = pageStr.Replace("{$dian_hua2}", " - " + huan_yuan_te_shu_fu_hao(jieguo_th142m["dian_hua2"].ToString()));
-                        pageStr = pageStr.Replace("{$dian_hua3}", " - " + huan_yuan_te_shu_fu_hao(jieguo_th142m["dian_hua3"].ToString()));
-                        pageStr = pageStr.Replace("{$you_xiang}", huan_yuan_te_shu_fu_hao(jieguo_th142m["you_xiang"].ToString()));
-                        pageStr = pageStr.Replace("{$bie_an}", huan_yuan_te_shu_fu_hao(jieguo_th142m["bie_an"].ToString()));
-				string mu_ming = huan_yuan_te_shu_fu_hao(jieguo_th142m["wan_zhan_ming"].ToString());
+                        pageStr = pageStr.Replace("{$dian_hua2}", " - " + huan_yuan_te_shu_fu_hao(jieguo_she_zhi["dian_hua2"].ToString()));
+                        pageStr = pageStr.Replace("{$dian_hua3}", " - " + huan_yuan_te_shu_fu_hao(jieguo_she_zhi["dian_hua3"].ToString()));
+                        pageStr = pageStr.Replace("{$you_xiang}", huan_yuan_te_shu_fu_hao(jieguo_she_zhi["you_xiang"].ToString()));
+                        pageStr = pageStr.Replace("{$bie_an}", huan_yuan_te_shu_fu_hao(jieguo_she_zhi["bie_an"].ToString()));
+				string mu_ming = huan_yuan_te_shu_fu_hao(jieguo_she_zhi["wan_zhan_ming"].ToString());
                         pageStr = pageStr.Replace("{$wang_zhan_ming}", mu_ming);
 				//品牌标题替换
                         pageStr = pageStr.Replace("{$biao_ti}", biao_ti);
 
-                        pageStr = pageStr.Replace("{$gong_zuo_shi_jian}", huan_yuan_te_shu_fu_hao(jieguo_th142m["gong_zuo_shi_jian"].ToString()));
+                        pageStr = pageStr.Replace("{$gong_zuo_shi_jian}", huan_yuan_te_shu_fu_hao(jieguo_she_zhi["gong_zuo_shi_jian"].ToString()));
 
                         string yun_fei;
                         string mian_yun_fei;
                         //运费
-			yun_fei = jieguo_th142m["yun_fei"].ToString();
-                        mian_yun_fei = jieguo_th142m["mian_yun_fei"].ToString();
+			yun_fei = jieguo_she_zhi["yun_fei"].ToString();
+                        mian_yun_fei = jieguo_she_zhi["mian_yun_fei"].ToString();
 
                         pageStr = pageStr.Replace("{$yun_fei}", yun_fei);
                         pageStr = pageStr.Replace("{$mian_yun_fei}", mian_yun_fei);
 
-                        pageStr = pageStr.Replace("{$tong_ji_dai_ma}", huan_yuan_te_shu_fu_hao(jieguo_th142m["tong_ji_dai_ma"].ToString()));
+                        pageStr = pageStr.Replace("{$tong_ji_dai_ma}", huan_yuan_te_shu_fu_hao(jieguo_she_zhi["tong_ji_dai_ma"].ToString()));
                         // A QQ link is built only for a non-empty number; otherwise the
                         // placeholder is removed.
-                        if (jieguo_th142m["qq1"].ToString() != "")
-                                pageStr = pageStr.Replace("{$qq1}", "<a target=\"_blank\" href=\"http://wpa.qq.com/msgrd?v=3&#038;uin=" + jieguo_th142m["qq1"].ToString() + "&#038;site=qq&#038;menu=yes\"><img border=\"0\" src=\"http://wpa.qq.com/pa?p=2:" + jieguo_th142m["qq1"].ToString() + ":41\" alt=\"点击这里给" + mu_ming + "发消息\" title=\"点击这里给" + mu_ming + "发消息\"></a>");
+                        if (jieguo_she_zhi["qq1"].ToString() != "")
+                                pageStr = pageStr.Replace("{$qq1}", "<a target=\"_blank\" href=\"http://wpa.qq.com/msgrd?v=3&#038;uin=" + jieguo_she_zhi["qq1"].ToString() + "&#038;site=qq&#038;menu=yes\"><img border=\"0\" src=\"http://wpa.qq.com/pa?p=2:" + jieguo_she_zhi["qq1"].ToString() + ":41\" alt=\"点击这里给" + mu_ming + "发消息\" title=\"点击这里给" + mu_ming + "发消息\"></a>");
                         else
                                 pageStr = pageStr.Replace("{$qq1}", "");
-                        if (jieguo_th142m["qq2"].ToString() != "")
-                                pageStr = pageStr.Replace("{$qq2}", "<a target=\"_blank\" href=\"http://wpa.qq.com/msgrd?v=3&#038;uin=" + jieguo_th142m["qq2"].ToString() + "&#038;site=qq&#038;menu=yes\"><img border=\"0\" src=\"http://wpa.qq.com/pa?p=2:" + jieguo_th142m["qq2"].ToString() + ":41\" alt=\"点击这里给" + mu_ming + "发消息\" title=\"点击这里给" + mu_ming + "发消息\"></a>");
+                        if (jieguo_she_zhi["qq2"].ToString() != "")
+                                pageStr = pageStr.Replace("{$qq2}", "<a target=\"_blank\" href=\"http://wpa.qq.com/msgrd?v=3&#038;uin=" + jieguo_she_zhi["qq2"].ToString() + "&#038;site=qq&#038;menu=yes\"><img border=\"0\" src=\"http://wpa.qq.com/pa?p=2:" + jieguo_she_zhi["qq2"].ToString() + ":41\" alt=\"点击这里给" + mu_ming + "发消息\" title=\"点击这里给" + mu_ming + "发消息\"></a>");
                         else
                                 pageStr = pageStr.Replace("{$qq2}", "");
-                        if (jieguo_th142m["qq3"].ToString() != "")
-                                pageStr = pageStr.Replace("{$qq3}", "<a target=\"_blank\" href=\"http://wpa.qq.com/msgrd?v=3&#038;uin=" + jieguo_th142m["qq3"].ToString() + "&#038;site=qq&#038;menu=yes\"><img border=\"0\" src=\"http://wpa.qq.com/pa?p=2:" + jieguo_th142m["qq3"].ToString() + ":41\" alt=\"点击这里给" + mu_ming + "发消息\" title=\"点击这里给" + mu_ming + "发消息\"></a>");
+                        if (jieguo_she_zhi["qq3"].ToString() != "")
+                                pageStr = pageStr.Replace("{$qq3}", "<a target=\"_blank\" href=\"http://wpa.qq.com/msgrd?v=3&#038;uin=" + jieguo_she_zhi["qq3"].ToString() + "&#038;site=qq&#038;menu=yes\"><img border=\"0\" src=\"http://wpa.qq.com/pa?p=2:" + jieguo_she_zhi["qq3"].ToString() + ":41\" alt=\"点击这里给" + mu_ming + "发消息\" title=\"点击这里给" + mu_ming + "发消息\"></a>");
                         else
                                 pageStr = pageStr.Replace("{$qq3}", "");
                         string fu_wu_fan_wei;
                         fu_wu_fan_wei = "";
-                                if (jieguo_th142m["fu_wu_fan_wei"].ToString() != "")
-                                fu_wu_fan_wei = "<div class=\"di_nei_rong\">服务范围：" + jieguo_th142m["fu_wu_fan_wei"].ToString() + "</div>";
+                                if (jieguo_she_zhi["fu_wu_fan_wei"].ToString() != "")
+                                fu_wu_fan_wei = "<div class=\"di_nei_rong\">服务范围：" + jieguo_she_zhi["fu_wu_fan_wei"].ToString() + "</div>";
                         pageStr = pageStr.Replace("{$fu_wu_fan_wei}", fu_wu_fan_wei);
-                        pageStr = pageStr.Replace("{$shuo_ming}", jieguo_th142m["fu_wu_fan_wei"].ToString());
+                        pageStr = pageStr.Replace("{$shuo_ming}", jieguo_she_zhi["fu_wu_fan_wei"].ToString());
 
 
 
-                        jieguo_th142m.Close();
-                        jieguo_th142m.Dispose();
+                        jieguo_she_zhi.Close();
+                        jieguo_she_zhi.Dispose();
                         guang_li_yuan.OleDbHelper2.Close();
                         //信息-------------------------
 
@@ -290,17 +290,17 @@ public class _Default : PublicClass, System.Web.SessionState.IRequiresSessionSta
                         lei_biao="";
                         //查询子分类   每个栏目名称
                         sql = "select id,lei_ming from [fen_lei] order by pai_xu_id asc";
-                        System.Data.OleDb.OleDbDataReader jieguo_km6r6w = jiao_xue_guan_li.OleDbHelper19.GetDataReader(sql);
+                        System.Data.OleDb.OleDbDataReader jieguo_fen_lei = jiao_xue_guan_li.OleDbHelper19.GetDataReader(sql);
                         // Menu rows follow pai_xu_id. An empty category table leaves an empty
                         // menu.
-                        while (jieguo_km6r6w.Read())
+                        while (jieguo_fen_lei.Read())
                         {
                         		lei_biao = lei_biao+"<tr>";
-                        		lei_biao = lei_biao + "<td height=\"25\">·<a href=\"../../../" + wen_jian_jia + "/?fen_lei_id=" + jieguo_km6r6w["id"] + "\">" + jieguo_km6r6w["lei_ming"] + "</a></td>";
+                        		lei_biao = lei_biao + "<td height=\"25\">·<a href=\"../../../" + wen_jian_jia + "/?fen_lei_id=" + jieguo_fen_lei["id"] + "\">" + jieguo_fen_lei["lei_ming"] + "</a></td>";
                         		lei_biao = lei_biao + "</tr>";
                         }
-                        jieguo_km6r6w.Close();
-                        jieguo_km6r6w.Dispose();
+                        jieguo_fen_lei.Close();
+                        jieguo_fen_lei.Dispose();
                         jiao_xue_guan_li.OleDbHelper19.Close();
 
 
@@ -323,13 +323,13 @@ public class _Default : PublicClass, System.Web.SessionState.IRequiresSessionSta
 				// with an empty name.
 				int.TryParse(fen_lei_id, out fen_lei_bian_hao);
                         sql = "select id,lei_ming from [fen_lei] where id = "+fen_lei_bian_hao.ToString()+" order by id asc";
-                        System.Data.OleDb.OleDbDataReader jieguo_043vpl = jiao_xue_guan_li.OleDbHelper19.GetDataReader(sql);
-                        if (jieguo_043vpl.Read())
+                        System.Data.OleDb.OleDbDataReader jieguo_fen_lei_ming = jiao_xue_guan_li.OleDbHelper19.GetDataReader(sql);
+                        if (jieguo_fen_lei_ming.Read())
                         {
-						she_zhi_fen_lei_ming = jieguo_043vpl["lei_ming"].ToString();
+						she_zhi_fen_lei_ming = jieguo_fen_lei_ming["lei_ming"].ToString();
                         }
-                        jieguo_043vpl.Close();
-                        jieguo_043vpl.Dispose();
+                        jieguo_fen_lei_ming.Close();
+                        jieguo_fen_lei_ming.Dispose();
                         jiao_xue_guan_li.OleDbHelper19.Close();
 
 
