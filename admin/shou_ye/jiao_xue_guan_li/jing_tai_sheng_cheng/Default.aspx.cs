@@ -236,8 +236,8 @@ public class _Default : PublicClass, System.Web.SessionState.IRequiresSessionSta
                         pageStr = pageStr.Replace("{$dian_hua3}", " - " + huan_yuan_te_shu_fu_hao(jieguo_she_zhi["dian_hua3"].ToString()));
                         pageStr = pageStr.Replace("{$you_xiang}", huan_yuan_te_shu_fu_hao(jieguo_she_zhi["you_xiang"].ToString()));
                         pageStr = pageStr.Replace("{$bie_an}", huan_yuan_te_shu_fu_hao(jieguo_she_zhi["bie_an"].ToString()));
-				string mu_ming = huan_yuan_te_shu_fu_hao(jieguo_she_zhi["wan_zhan_ming"].ToString());
-                        pageStr = pageStr.Replace("{$wang_zhan_ming}", mu_ming);
+				string wang_zhan_ming = huan_yuan_te_shu_fu_hao(jieguo_she_zhi["wan_zhan_ming"].ToString());
+                        pageStr = pageStr.Replace("{$wang_zhan_ming}", wang_zhan_ming);
 				//品牌标题替换
                         pageStr = pageStr.Replace("{$biao_ti}", biao_ti);
 
@@ -256,15 +256,15 @@ public class _Default : PublicClass, System.Web.SessionState.IRequiresSessionSta
                         // A QQ link is built only for a non-empty number; otherwise the
                         // placeholder is removed.
                         if (jieguo_she_zhi["qq1"].ToString() != "")
-                                pageStr = pageStr.Replace("{$qq1}", "<a target=\"_blank\" href=\"http://wpa.qq.com/msgrd?v=3&#038;uin=" + jieguo_she_zhi["qq1"].ToString() + "&#038;site=qq&#038;menu=yes\"><img border=\"0\" src=\"http://wpa.qq.com/pa?p=2:" + jieguo_she_zhi["qq1"].ToString() + ":41\" alt=\"点击这里给" + mu_ming + "发消息\" title=\"点击这里给" + mu_ming + "发消息\"></a>");
+                                pageStr = pageStr.Replace("{$qq1}", "<a target=\"_blank\" href=\"http://wpa.qq.com/msgrd?v=3&#038;uin=" + jieguo_she_zhi["qq1"].ToString() + "&#038;site=qq&#038;menu=yes\"><img border=\"0\" src=\"http://wpa.qq.com/pa?p=2:" + jieguo_she_zhi["qq1"].ToString() + ":41\" alt=\"点击这里给" + wang_zhan_ming + "发消息\" title=\"点击这里给" + wang_zhan_ming + "发消息\"></a>");
                         else
                                 pageStr = pageStr.Replace("{$qq1}", "");
                         if (jieguo_she_zhi["qq2"].ToString() != "")
-                                pageStr = pageStr.Replace("{$qq2}", "<a target=\"_blank\" href=\"http://wpa.qq.com/msgrd?v=3&#038;uin=" + jieguo_she_zhi["qq2"].ToString() + "&#038;site=qq&#038;menu=yes\"><img border=\"0\" src=\"http://wpa.qq.com/pa?p=2:" + jieguo_she_zhi["qq2"].ToString() + ":41\" alt=\"点击这里给" + mu_ming + "发消息\" title=\"点击这里给" + mu_ming + "发消息\"></a>");
+                                pageStr = pageStr.Replace("{$qq2}", "<a target=\"_blank\" href=\"http://wpa.qq.com/msgrd?v=3&#038;uin=" + jieguo_she_zhi["qq2"].ToString() + "&#038;site=qq&#038;menu=yes\"><img border=\"0\" src=\"http://wpa.qq.com/pa?p=2:" + jieguo_she_zhi["qq2"].ToString() + ":41\" alt=\"点击这里给" + wang_zhan_ming + "发消息\" title=\"点击这里给" + wang_zhan_ming + "发消息\"></a>");
                         else
                                 pageStr = pageStr.Replace("{$qq2}", "");
                         if (jieguo_she_zhi["qq3"].ToString() != "")
-                                pageStr = pageStr.Replace("{$qq3}", "<a target=\"_blank\" href=\"http://wpa.qq.com/msgrd?v=3&#038;uin=" + jieguo_she_zhi["qq3"].ToString() + "&#038;site=qq&#038;menu=yes\"><img border=\"0\" src=\"http://wpa.qq.com/pa?p=2:" + jieguo_she_zhi["qq3"].ToString() + ":41\" alt=\"点击这里给" + mu_ming + "发消息\" title=\"点击这里给" + mu_ming + "发消息\"></a>");
+                                pageStr = pageStr.Replace("{$qq3}", "<a target=\"_blank\" href=\"http://wpa.qq.com/msgrd?v=3&#038;uin=" + jieguo_she_zhi["qq3"].ToString() + "&#038;site=qq&#038;menu=yes\"><img border=\"0\" src=\"http://wpa.qq.com/pa?p=2:" + jieguo_she_zhi["qq3"].ToString() + ":41\" alt=\"点击这里给" + wang_zhan_ming + "发消息\" title=\"点击这里给" + wang_zhan_ming + "发消息\"></a>");
                         else
                                 pageStr = pageStr.Replace("{$qq3}", "");
                         string fu_wu_fan_wei;
