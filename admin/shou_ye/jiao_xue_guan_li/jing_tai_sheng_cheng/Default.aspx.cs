@@ -39,11 +39,11 @@ public class _Default : PublicClass, System.Web.SessionState.IRequiresSessionSta
 			xing_wei = Request.QueryString["xing_wei"];
 			if (xing_wei == null) xing_wei = "";
 
-                        string hou_tai_ying_jian;
-			hou_tai_ying_jian = deng_lu_zhuang_tai("hou_tai");
+                        string hou_tai_deng_lu_zhuang_tai;
+			hou_tai_deng_lu_zhuang_tai = deng_lu_zhuang_tai("hou_tai");
                         // Any status other than this exact string sends the browser to the login
                         // page.
-                        if (hou_tai_ying_jian != "已登陆")
+                        if (hou_tai_deng_lu_zhuang_tai != "已登陆")
 			{
 				return "<meta http-equiv=refresh content='0;URL=../../../../../../../admin/deng_lu.aspx'>";
 			}
