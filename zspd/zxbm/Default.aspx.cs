@@ -57,31 +57,31 @@ public class _Default : PublicClass, IRequiresSessionState //继承自PublicClas
         string dang_qian_wei_zhi = Request.Url.AbsoluteUri;
         if (dang_qian_wei_zhi.Replace(".aspx?", "*") != dang_qian_wei_zhi)
         {
-            string[] fan_jia_zheng = dang_qian_wei_zhi.Replace(".aspx?", "*").Split('*');
-            dang_qian_wei_zhi = liu_zi_mu_he_shu_zi(fan_jia_zheng[1]);
+            string[] url_fen_duan = dang_qian_wei_zhi.Replace(".aspx?", "*").Split('*');
+            dang_qian_wei_zhi = liu_zi_mu_he_shu_zi(url_fen_duan[1]);
         }
         else
         {
             dang_qian_wei_zhi = "Default";//默认页面的值
         }
-         string[] jin_tian_de_ri_qi = gen_xin_txt;
-        int zhong_zhi_ri = System.Convert.ToInt32(jin_tian_de_ri_qi[0]);
-        int zhong_zhi_fen = System.Convert.ToInt32(jin_tian_de_ri_qi[1]);
-        shan_chu_zhi_ding_shi_jian_qian_de_wen_jian(zhong_zhi_ri, zhong_zhi_fen, "\\" + wen_jian_jia + "\\huan_cun\\");
+         string[] geng_xin_she_zhi = gen_xin_txt;
+        int jian_ge = System.Convert.ToInt32(geng_xin_she_zhi[0]);
+        int dan_wei = System.Convert.ToInt32(geng_xin_she_zhi[1]);
+        shan_chu_zhi_ding_shi_jian_qian_de_wen_jian(jian_ge, dan_wei, "\\" + wen_jian_jia + "\\huan_cun\\");
         //缓存保存在 wen_jian_jia 下的 huan_cun 目录里
         string mulu_ming = "\\" + wen_jian_jia + "\\huan_cun\\";
         string wen_jian_ming = dang_qian_wei_zhi + ".html";
         //检查缓存文件的修改时间
-        int xiu_gai_duo_jiu = base.xiu_gai_duo_jiu(zhong_zhi_fen, mulu_ming + wen_jian_ming);
-        int zheng_tian = zhong_zhi_ri - 1;
-        int fu_tian = -(zhong_zhi_ri - 1);
+        int xiu_gai_duo_jiu = base.xiu_gai_duo_jiu(dan_wei, mulu_ming + wen_jian_ming);
+        int shang_xian = jian_ge - 1;
+        int xia_xian = -(jian_ge - 1);
 
-        if (zhong_zhi_ri == 1)
+        if (jian_ge == 1)
         {
-            fu_tian = 0;
+            xia_xian = 0;
         }
 
-        if (xiu_gai_duo_jiu > zheng_tian || xiu_gai_duo_jiu < fu_tian)
+        if (xiu_gai_duo_jiu > shang_xian || xiu_gai_duo_jiu < xia_xian)
         {//重新生成缓存
 
             pageStr = shou_ye();//这边放什么，缓存什么[最好不要首尾带空格符(\t等)]--------------
