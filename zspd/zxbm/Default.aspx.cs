@@ -269,10 +269,10 @@ if(dataReader["qq3"].ToString()!=""){
         {
             di_ji_ye = "1";
         }
-        int zong_ye_shu = System.Convert.ToInt32(di_ji_ye);//字符串转化数字
-        int zong_jiu_shi_shu_shu_liang = 12;//--每页"显示数据"的数量
+        int dang_qian_ye = System.Convert.ToInt32(di_ji_ye);//字符串转化数字
+        int mei_ye_shu_liang = 12;//--每页"显示数据"的数量
         int kai_shi_de_di;
-        kai_shi_de_di = (zong_ye_shu - 1) * zong_jiu_shi_shu_shu_liang;
+        kai_shi_de_di = (dang_qian_ye - 1) * mei_ye_shu_liang;
 
         //---操作部分---
 
@@ -284,13 +284,13 @@ if(dataReader["qq3"].ToString()!=""){
 
 
         int jie_shu_de_di;
-        if (kai_shi_de_di + zong_jiu_shi_shu_shu_liang > dataTable.Rows.Count)
+        if (kai_shi_de_di + mei_ye_shu_liang > dataTable.Rows.Count)
         {
             jie_shu_de_di = dataTable.Rows.Count;
         }
         else
         {
-            jie_shu_de_di = kai_shi_de_di + zong_jiu_shi_shu_shu_liang;
+            jie_shu_de_di = kai_shi_de_di + mei_ye_shu_liang;
         }
 
 
@@ -320,13 +320,13 @@ if(dataReader["qq3"].ToString()!=""){
 
 
         //输出分页
-        if (zong_shu > zong_jiu_shi_shu_shu_liang)
+        if (zong_shu > mei_ye_shu_liang)
         {
 
             //分页前线
             fan_hui_shu_zu[1] = fan_hui_shu_zu[1] + "<div class=\"dian_pin_fen_ye\">";
             //调用分页
-            fan_hui_shu_zu[1] = fan_hui_shu_zu[1] + fen_ye_lan(ye_shu, zong_jiu_shi_shu_shu_liang, zong_shu, fen_ye_url, 8);//fen_ye_url js 分页时使用
+            fan_hui_shu_zu[1] = fan_hui_shu_zu[1] + fen_ye_lan(ye_shu, mei_ye_shu_liang, zong_shu, fen_ye_url, 8);//fen_ye_url js 分页时使用
 
             fan_hui_shu_zu[1] = fan_hui_shu_zu[1] + "</div>";
             //分页后线
