@@ -110,15 +110,15 @@ public class _Default : PublicClass, System.Web.SessionState.IRequiresSessionSta
         string[] temps2 = gen_xin_txt;
         // The first two entries of gen_xin_txt must be integers, otherwise Convert.ToInt32 throws.
         int jian_ge = Convert.ToInt32(temps2[0]);
-        int shi_xiao_shi_jian = Convert.ToInt32(temps2[1]);
+        int dan_wei = Convert.ToInt32(temps2[1]);
 
         //在修改之前把规定时间外的删除
-        shan_chu_zhi_ding_shi_jian_qian_de_wen_jian(jian_ge, shi_xiao_shi_jian, "\\" + wen_jian_jia + "\\huan_cun\\");
+        shan_chu_zhi_ding_shi_jian_qian_de_wen_jian(jian_ge, dan_wei, "\\" + wen_jian_jia + "\\huan_cun\\");
 
         //查看该页面是否已经生成过
         string test_lu_jing = "\\" + wen_jian_jia + "\\huan_cun\\";
         string test_wen_jian_ming = pageName + ".html";
-        int xiu_gai_duo_jiu2 = xiu_gai_duo_jiu(shi_xiao_shi_jian, test_lu_jing + test_wen_jian_ming);
+        int xiu_gai_duo_jiu2 = xiu_gai_duo_jiu(dan_wei, test_lu_jing + test_wen_jian_ming);
         // The cached copy is reused only while the value from xiu_gai_duo_jiu lies from
         // -(jian_ge-1) to jian_ge-1. For example, jian_ge = 5 keeps values -4..4, and jian_ge = 1
         // keeps only 0. With jian_ge = 0 the range is empty (from 1 to -1), so the page is rebuilt
@@ -196,8 +196,8 @@ public class _Default : PublicClass, System.Web.SessionState.IRequiresSessionSta
         pageStr = pageStr.Replace("{$bie_an}", huan_yuan_te_shu_fu_hao(myrd2["bie_an"].ToString()));
 
         // The site name is kept here because the common replacements at the end use it.
-        string yuhu_wan_zhan_ming = huan_yuan_te_shu_fu_hao(myrd2["wan_zhan_ming"].ToString());
-        pageStr = pageStr.Replace("{$wang_zhan_ming}", yuhu_wan_zhan_ming);
+        string wang_zhan_ming = huan_yuan_te_shu_fu_hao(myrd2["wan_zhan_ming"].ToString());
+        pageStr = pageStr.Replace("{$wang_zhan_ming}", wang_zhan_ming);
 
         pageStr = pageStr.Replace("{$gong_zuo_shi_jian}", huan_yuan_te_shu_fu_hao(myrd2["gong_zuo_shi_jian"].ToString()));
         string yun_fei = myrd2["yun_fei"].ToString();
@@ -210,7 +210,7 @@ public class _Default : PublicClass, System.Web.SessionState.IRequiresSessionSta
         // An empty QQ number removes the placeholder so no literal token is left in the page.
         if (myrd2["qq1"].ToString() != "")
         {
-            pageStr = pageStr.Replace("{$qq1}", "<a target=\"_blank\" href=\"http://wpa.qq.com/msgrd?v=3&#038;uin=" + myrd2["qq1"].ToString() + "&#038;site=qq&#038;menu=yes\"><img border=\"0\" src=\"http://wpa.qq.com/pa?p=2:" + myrd2["qq1"].ToString() + ":41\" alt=\"点击这里给" + yuhu_wan_zhan_ming + "发消息\" title=\"点击这里给" + yuhu_wan_zhan_ming + "发消息\"></a>");
+            pageStr = pageStr.Replace("{$qq1}", "<a target=\"_blank\" href=\"http://wpa.qq.com/msgrd?v=3&#038;uin=" + myrd2["qq1"].ToString() + "&#038;site=qq&#038;menu=yes\"><img border=\"0\" src=\"http://wpa.qq.com/pa?p=2:" + myrd2["qq1"].ToString() + ":41\" alt=\"点击这里给" + wang_zhan_ming + "发消息\" title=\"点击这里给" + wang_zhan_ming + "发消息\"></a>");
         }
         else
         {
@@ -218,7 +218,7 @@ public class _Default : PublicClass, System.Web.SessionState.IRequiresSessionSta
         }
         if (myrd2["qq2"].ToString() != "")
         {
-            pageStr = pageStr.Replace("{$qq2}", "<a target=\"_blank\" href=\"http://wpa.qq.com/msgrd?v=3&#038;uin=" + myrd2["qq2"].ToString() + "&#038;site=qq&#038;menu=yes\"><img border=\"0\" src=\"http://wpa.qq.com/pa?p=2:" + myrd2["qq2"].ToString() + ":41\" alt=\"点击这里给" + yuhu_wan_zhan_ming + "发消息\" title=\"点击这里给" + yuhu_wan_zhan_ming +"发消息\"></a>");
+            pageStr = pageStr.Replace("{$qq2}", "<a target=\"_blank\" href=\"http://wpa.qq.com/msgrd?v=3&#038;uin=" + myrd2["qq2"].ToString() + "&#038;site=qq&#038;menu=yes\"><img border=\"0\" src=\"http://wpa.qq.com/pa?p=2:" + myrd2["qq2"].ToString() + ":41\" alt=\"点击这里给" + wang_zhan_ming + "发消息\" title=\"点击这里给" + wang_zhan_ming +"发消息\"></a>");
         }
         else
         {
@@ -226,7 +226,7 @@ public class _Default : PublicClass, System.Web.SessionState.IRequiresSessionSta
         }
         if (myrd2["qq3"].ToString() != "")
         {
-            pageStr = pageStr.Replace("{$qq3}", "<a target=\"_blank\" href=\"http://wpa.qq.com/msgrd?v=3&#038;uin=" + myrd2["qq3"].ToString() + "&#038;site=qq&#038;menu=yes\"><img border=\"0\" src=\"http://wpa.qq.com/pa?p=2:" + myrd2["qq3"].ToString() + ":41\" alt=\"点击这里给" + yuhu_wan_zhan_ming + "发消息\" title=\"点击这里给" + yuhu_wan_zhan_ming + "发消息\"></a>");
+            pageStr = pageStr.Replace("{$qq3}", "<a target=\"_blank\" href=\"http://wpa.qq.com/msgrd?v=3&#038;uin=" + myrd2["qq3"].ToString() + "&#038;site=qq&#038;menu=yes\"><img border=\"0\" src=\"http://wpa.qq.com/pa?p=2:" + myrd2["qq3"].ToString() + ":41\" alt=\"点击这里给" + wang_zhan_ming + "发消息\" title=\"点击这里给" + wang_zhan_ming + "发消息\"></a>");
         }
         else
         {
@@ -315,7 +315,7 @@ public class _Default : PublicClass, System.Web.SessionState.IRequiresSessionSta
         #region 公共替换
 
         //网站名称
-        pageStr = pageStr.Replace("{$wang_zhan_ming}", yuhu_wan_zhan_ming);
+        pageStr = pageStr.Replace("{$wang_zhan_ming}", wang_zhan_ming);
 
         //频道名称
         pageStr = pageStr.Replace("{$ping_dao_ming}", ping_dao_ming);
