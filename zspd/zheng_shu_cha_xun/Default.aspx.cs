@@ -117,7 +117,7 @@ public class _Default : PublicClass, System.Web.SessionState.IRequiresSessionSta
 
         // gen_xin_txt needs at least two entries. Each must convert with Convert.ToInt32, which
         // throws on non-numeric text.
-        string[] huan_cun_shi_jian_he_huan_cun_gen_mu_lu = ((PublicClass)this).gen_xin_txt;
+        string[] huan_cun_shi_jian_he_huan_cun_gen_mu_lu = gen_xin_txt;
         int shi_jian = Convert.ToInt32(huan_cun_shi_jian_he_huan_cun_gen_mu_lu[0]);
         int geng_xin_pin_lv = Convert.ToInt32(huan_cun_shi_jian_he_huan_cun_gen_mu_lu[1]);
 
