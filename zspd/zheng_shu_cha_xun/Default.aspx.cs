@@ -117,33 +117,33 @@ public class _Default : PublicClass, System.Web.SessionState.IRequiresSessionSta
 
         // gen_xin_txt needs at least two entries. Each must convert with Convert.ToInt32, which
         // throws on non-numeric text.
-        string[] huan_cun_shi_jian_he_huan_cun_gen_mu_lu = gen_xin_txt;
-        int shi_jian = Convert.ToInt32(huan_cun_shi_jian_he_huan_cun_gen_mu_lu[0]);
-        int geng_xin_pin_lv = Convert.ToInt32(huan_cun_shi_jian_he_huan_cun_gen_mu_lu[1]);
+        string[] geng_xin_she_zhi = gen_xin_txt;
+        int shi_jian = Convert.ToInt32(geng_xin_she_zhi[0]);
+        int dan_wei = Convert.ToInt32(geng_xin_she_zhi[1]);
 
 
         // This cleanup runs before xiu_gai_duo_jiu reads the file's age, so it sees the directory
         // after deletion.
-        shan_chu_zhi_ding_shi_jian_qian_de_wen_jian(shi_jian, geng_xin_pin_lv, "\\" + wen_jian_jia + "\\huan_cun\\");//判断并删除
+        shan_chu_zhi_ding_shi_jian_qian_de_wen_jian(shi_jian, dan_wei, "\\" + wen_jian_jia + "\\huan_cun\\");//判断并删除
 
         string wen_jian_mu_lu = "\\" + wen_jian_jia + "\\huan_cun\\";
         string wen_jian_ming = url_wen_jian_ming + ".html";
-        int gai_bian_guo_de_fen_zhong_shu = xiu_gai_duo_jiu(geng_xin_pin_lv, wen_jian_mu_lu + wen_jian_ming);
+        int gai_bian_guo_duo_jiu = xiu_gai_duo_jiu(dan_wei, wen_jian_mu_lu + wen_jian_ming);
 
-        int jian_gou_jing_tai_de_he;//下面的if语句会用到
+        int shang_xian;//下面的if语句会用到
 
-        jian_gou_jing_tai_de_he = shi_jian - 1;
+        shang_xian = shi_jian - 1;
 
-        int o = -(shi_jian - 1);
+        int xia_xian = -(shi_jian - 1);
         if (shi_jian == 1)
         {
-            o = 0;
+            xia_xian = 0;
         }
 
-        // The cached file is reused only while the value stays within o..shi_jian-1. For example,
-        // shi_jian = 5 reuses it for -4..4. For shi_jian = 1, o is forced to 0, so only 0 reuses
+        // The cached file is reused only while the value stays within xia_xian..shi_jian-1. For example,
+        // shi_jian = 5 reuses it for -4..4. For shi_jian = 1, xia_xian is forced to 0, so only 0 reuses
         // it.
-        if (gai_bian_guo_de_fen_zhong_shu > jian_gou_jing_tai_de_he || gai_bian_guo_de_fen_zhong_shu < o)
+        if (gai_bian_guo_duo_jiu > shang_xian || gai_bian_guo_duo_jiu < xia_xian)
         {
             pageStr = shou_ye();
 
@@ -174,16 +174,16 @@ public class _Default : PublicClass, System.Web.SessionState.IRequiresSessionSta
     {
         // An empty xing_wei shows the lookup form, and "lu_qu_cha_xun" runs the lookup. Any other
         // value loads no template.
-        string chuan_dxing_fen= get_url_or_form_zhi("xing_wei","");
+        string xing_wei= get_url_or_form_zhi("xing_wei","");
 
         // The templates are read first, so the configuration block below fills their placeholders.
-        if (chuan_dxing_fen == "")
+        if (xing_wei == "")
         {
             pageStr = fo.readOneFile("\\mo_ban\\wen_zhang\\", "tou.html");
             pageStr += fo.readOneFile("\\mo_ban\\zheng_shu_cha_xun\\", "Default.html");
             pageStr += fo.readOneFile("\\mo_ban\\", "wei.html");
         }
-        else if (chuan_dxing_fen == "lu_qu_cha_xun")
+        else if (xing_wei == "lu_qu_cha_xun")
         {
             pageStr = fo.readOneFile("\\mo_ban\\wen_zhang\\", "tou.html");
             pageStr += fo.readOneFile("\\mo_ban\\zheng_shu_cha_xun\\", "cha_xun_jie_guo.html");
@@ -280,7 +280,7 @@ public class _Default : PublicClass, System.Web.SessionState.IRequiresSessionSta
 
         #region 首页执行
 
-        if (chuan_dxing_fen == "")
+        if (xing_wei == "")
         {
             //替换可能涉及搜索引擎的项目
             pageStr = pageStr.Replace("{$wen_zi_link_hang}", "");
@@ -291,7 +291,7 @@ public class _Default : PublicClass, System.Web.SessionState.IRequiresSessionSta
             
             #endregion
 
-        else if (chuan_dxing_fen == "lu_qu_cha_xun")
+        else if (xing_wei == "lu_qu_cha_xun")
         {
            
 
