@@ -37,7 +37,7 @@ public class Class_liu_lan_ci_shu : PublicClass, System.Web.SessionState.IRequir
     public string zhu_hang_shu()
     {
         string wen_zhang_id = base.Request.QueryString["xin_xi_id"];//信息文章
-        string json = "";   //要返回的数据    
+        string jiao_ben = "";   //要返回的数据    
         //增文章浏览次数     1,检查缓存,2,查询sql，
         //参数：id      生成文件：ip和id     
 
@@ -93,10 +93,10 @@ public class Class_liu_lan_ci_shu : PublicClass, System.Web.SessionState.IRequir
 
         }
 
-        json = html_zhuan_js("<font color=\"red\">" + zong_dian_ji_shu.ToString() + "</font>");
+        jiao_ben = html_zhuan_js("<font color=\"red\">" + zong_dian_ji_shu.ToString() + "</font>");
         #endregion
 
-        return json;
+        return jiao_ben;
 
     }
 
