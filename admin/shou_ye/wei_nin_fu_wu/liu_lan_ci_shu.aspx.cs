@@ -36,7 +36,7 @@ public class Class_liu_lan_ci_shu : PublicClass
         // ":" of an IPv6 address is not allowed in a file name.
         string fileName = Request.UserHostAddress.Replace(":", "-") + "and" + xinxiID + ".txt";
 
-        bool r = false;
+        bool meiyoujilu = false;
         Int32 cishu = 0;
 
 
@@ -55,7 +55,7 @@ public class Class_liu_lan_ci_shu : PublicClass
         {
             // The marker still holds the placeholder text, so this visitor has no recorded view
             // and the total is raised.
-            r = true;
+            meiyoujilu = true;
         }
         else
         {
@@ -65,7 +65,7 @@ public class Class_liu_lan_ci_shu : PublicClass
 
 
         //如果没有这样的保存信息，修改当前的浏览信息
-        if (r)
+        if (meiyoujilu)
         {
             //1·，在读数据库
             cishu = wei_nin_fu_wu.OleDbHelper23.ExecuteScalar("select zong_dian_ji from [wen_zhang]  where id = " + xinxiID);
