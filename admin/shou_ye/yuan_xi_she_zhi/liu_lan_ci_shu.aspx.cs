@@ -30,7 +30,7 @@ public class Class_liu_lan_ci_shu : PublicClass, System.Web.SessionState.IRequir
         {
             return base.html_zhuan_js("<font color=\"red\">0</font>");
         }
-        string zdm = "";
+        string jiaoben = "";
         string path = @"\admin\shou_ye\yuan_xi_she_zhi\kong_zhi\";
         // ":" of an IPv6 address is not allowed in a file name.
         string fname = Request.UserHostAddress.Replace(":", "-") + "and" + id + ".txt";
@@ -65,8 +65,8 @@ public class Class_liu_lan_ci_shu : PublicClass, System.Web.SessionState.IRequir
             // and article.
             fo.writeOneFile(path, fname, liulancishu.ToString());
         }
-        zdm = base.html_zhuan_js("<font color=\"red\">" + liulancishu + "</font>");
+        jiaoben = base.html_zhuan_js("<font color=\"red\">" + liulancishu + "</font>");
 
-        return zdm;
+        return jiaoben;
     }
 }
