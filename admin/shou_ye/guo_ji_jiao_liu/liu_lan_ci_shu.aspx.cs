@@ -26,43 +26,43 @@ public partial class admin_shou_ye_guo_ji_jiao_liu_liu_lan_ci_shu : PublicClass
         // and SQL below.
         xin_xi_id = id.ToString();
 
-        string uploadPath = "\\admin\\shou_ye\\guo_ji_jiao_liu\\kong_zhi\\";
+        string wen_jian_jia = "\\admin\\shou_ye\\guo_ji_jiao_liu\\kong_zhi\\";
         // ":" of an IPv6 address is not allowed in a file name.
-        string returnFile = Request.UserHostAddress.Replace(":", "-") + "and" + xin_xi_id + ".txt";
+        string wen_jian_ming = Request.UserHostAddress.Replace(":", "-") + "and" + xin_xi_id + ".txt";
 
-        bool b = false;
-        int ljcslj = 0;
+        bool mei_you_ji_lu = false;
+        int liu_lan_ci_shu = 0;
 
-        que_bao_wen_jian_cun_zai(uploadPath, returnFile, "没有读取到数据");
+        que_bao_wen_jian_cun_zai(wen_jian_jia, wen_jian_ming, "没有读取到数据");
 
-        shan_chu_zhi_ding_shi_jian_qian_de_wen_jian(1, 3, uploadPath);
+        shan_chu_zhi_ding_shi_jian_qian_de_wen_jian(1, 3, wen_jian_jia);
 
-        pageStr = fo.readOneFile(uploadPath, returnFile);
+        pageStr = fo.readOneFile(wen_jian_jia, wen_jian_ming);
         // This marker must match the text passed above; it means this address has no count stored
         // for the article.
         if (pageStr == "没有读取到数据")
         {
-            b = true;
+            mei_you_ji_lu = true;
         }
         else
         {
-            ljcslj = Convert.ToInt32(pageStr);
+            liu_lan_ci_shu = Convert.ToInt32(pageStr);
         }
 
-        if (b)
+        if (mei_you_ji_lu)
         {
-            ljcslj = OleDbHelper18.ExecuteScalar("select zong_dian_ji from [wen_zhang]  where id = " + xin_xi_id);
+            liu_lan_ci_shu = OleDbHelper18.ExecuteScalar("select zong_dian_ji from [wen_zhang]  where id = " + xin_xi_id);
             OleDbHelper18.Close();
-            ljcslj += 1;
-            string strDh = "update [wen_zhang] set zong_dian_ji = '" + ljcslj + "' where id = " + xin_xi_id;
-            OleDbHelper18.ExecuteCmd(strDh);
+            liu_lan_ci_shu += 1;
+            string strSql = "update [wen_zhang] set zong_dian_ji = '" + liu_lan_ci_shu + "' where id = " + xin_xi_id;
+            OleDbHelper18.ExecuteCmd(strSql);
             OleDbHelper18.Close();
             // Later views from this address show this saved count and skip the database until the
             // file is cleared.
-            fo.writeOneFile(uploadPath, returnFile, ljcslj.ToString());
+            fo.writeOneFile(wen_jian_jia, wen_jian_ming, liu_lan_ci_shu.ToString());
         }
 
-        zhi = html_zhuan_js("<font color=\"red\">" + ljcslj.ToString() + "</font>");
+        zhi = html_zhuan_js("<font color=\"red\">" + liu_lan_ci_shu.ToString() + "</font>");
         return zhi;
     }
 }
