@@ -41,7 +41,7 @@ public class Class_liu_lan_ci_shu : PublicClass, System.Web.SessionState.IRequir
             // ":" of an IPv6 address is not allowed in a file name.
             string cookies_file_name = Request.UserHostAddress.Replace(":", "-") + "and" + id + ".txt";
             bool f_flag = false;
-            int gl = 0;
+            int liu_lan_ci_shu = 0;
             que_bao_wen_jian_cun_zai(cookies_file_path, cookies_file_name, "没有读取到数据");
             shan_chu_zhi_ding_shi_jian_qian_de_wen_jian(1, 3, cookies_file_path);
 
@@ -56,23 +56,23 @@ public class Class_liu_lan_ci_shu : PublicClass, System.Web.SessionState.IRequir
             {
                 // A marker already holds a count, so it is shown without touching the database;
                 // non-numeric contents throw here.
-                gl = Convert.ToInt32(pageStr);
+                liu_lan_ci_shu = Convert.ToInt32(pageStr);
             }
             if (f_flag)
             {
                 string zhi_ling_a = "";
-                gl = xue_xiao_gai_kuo.OleDbHelper26.ExecuteScalar("select zong_dian_ji from [wen_zhang]  where id = " + id + "");
+                liu_lan_ci_shu = xue_xiao_gai_kuo.OleDbHelper26.ExecuteScalar("select zong_dian_ji from [wen_zhang]  where id = " + id + "");
                 xue_xiao_gai_kuo.OleDbHelper26.Close();
-                gl++;
-                zhi_ling_a = "update [wen_zhang] set zong_dian_ji = '" + gl.ToString() + "' where id = " + id + "";
+                liu_lan_ci_shu++;
+                zhi_ling_a = "update [wen_zhang] set zong_dian_ji = '" + liu_lan_ci_shu.ToString() + "' where id = " + id + "";
                 xue_xiao_gai_kuo.OleDbHelper26.ExecuteCmd(zhi_ling_a);
                 xue_xiao_gai_kuo.OleDbHelper26.Close();
                 // The new total is kept in the marker, so later requests from this address return
                 // it unchanged.
-                fo.writeOneFile(cookies_file_path, cookies_file_name, gl.ToString());
+                fo.writeOneFile(cookies_file_path, cookies_file_name, liu_lan_ci_shu.ToString());
             }
 
-            xiao_guo = html_zhuan_js("<font color=\"red\">" + gl.ToString() + "</font>");
+            xiao_guo = html_zhuan_js("<font color=\"red\">" + liu_lan_ci_shu.ToString() + "</font>");
             return xiao_guo;
     }
     #endregion
