@@ -37,7 +37,7 @@ public partial class Class_liu_lan_ci_shu : PublicClass
         string liu_lan_ci_shu_wen_jian_ming =Request.UserHostAddress.Replace(":", "-")+ "and"+xin_xi_id + ".txt";//该页面次数文件名
 
         //是否从数据库中读取
-          bool  shou_dao_shu_ju=false;
+          bool  cong_shu_ju_ku_du_qu=false;
          int liu_lan_ci_shu = 0;
 
 
@@ -50,7 +50,7 @@ public partial class Class_liu_lan_ci_shu : PublicClass
 
             if (pageStr == "没有读取到数据")
             {
-                shou_dao_shu_ju = true;
+                cong_shu_ju_ku_du_qu = true;
             }
             else
             {
@@ -62,7 +62,7 @@ public partial class Class_liu_lan_ci_shu : PublicClass
 
 
 
-        if (shou_dao_shu_ju == true)
+        if (cong_shu_ju_ku_du_qu == true)
         {
 
 
