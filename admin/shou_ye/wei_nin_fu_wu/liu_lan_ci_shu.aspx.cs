@@ -43,7 +43,7 @@ public class Class_liu_lan_ci_shu : PublicClass
         //如果文件不存在，创建存储文件
         que_bao_wen_jian_cun_zai(dir, fileName, "没有读取到数据");
 
-        //删除超过3分钟的指定文件
+        //删除超过1天的指定文件
         shan_chu_zhi_ding_shi_jian_qian_de_wen_jian(1, 3, dir);
 
 
