@@ -22,7 +22,6 @@ public partial class Inc_up_yi_zhang_tu_pian : PublicClass
     /// 定义共公的文件操作类变量
     /// </summary>
     private DRADERO.Common.FileOper fo = new DRADERO.Common.FileOper();
-    private string pageStr = string.Empty;
     /// <summary>
     /// 获取、设置图片名txt文件的路径
     /// </summary>

@@ -7,7 +7,6 @@ public class Inc_up_yi_zhang_tu_pian : PublicClass, System.Web.SessionState.IReq
     protected System.Web.UI.HtmlControls.HtmlForm form2;
     
     DRADERO.Common.FileOper fo = new DRADERO.Common.FileOper();  //定义文件操作类的fo实例;
-    private string pageStr = string.Empty;
     private string _bao_cun_tu_pian_ming_txt_wen_jian_de_lu_jing;
 
     protected System.Web.Profile.DefaultProfile Profile {

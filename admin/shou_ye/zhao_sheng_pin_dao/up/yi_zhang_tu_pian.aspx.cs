@@ -10,8 +10,6 @@ public partial class Inc_up_yi_zhang_tu_pian : PublicClass
 {
     DRADERO.Common.FileOper fo = new DRADERO.Common.FileOper();
 
-    string pageStr = string.Empty;
-
     /// <summary>
     /// 保存图片的路径
     /// </summary>
