@@ -59,7 +59,7 @@ public partial class Inc_up_yi_zhang_tu_pian : global::PublicClass, global::Syst
         get {
             // Hides the inherited member and reads the live context on each access, so it only has
             // meaning during a request.
-            return ((global::System.Web.HttpApplication)(this.Context.ApplicationInstance));
+            return this.Context.ApplicationInstance;
         }
     }
 }
