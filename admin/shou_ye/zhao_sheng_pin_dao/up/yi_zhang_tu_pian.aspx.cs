@@ -70,9 +70,9 @@ public partial class Inc_up_yi_zhang_tu_pian : PublicClass
                 // 新图片名
                 string n_v_tu_pian_ming = n_d_dqsj.ToString("yyyyMdHmmss") + "." + s1[s1.Length - 1];
 
-                string temp_zui_hou_yi_ge_tu_pian_de_ID = "1.txt";
+                string temp_bao_cun_tu_pian_ming_wen_jian_ming = "1.txt";
                 // 读文件 获取上一个图片的ID值
-                string temp_wen_jian = fo.readOneFile(bao_cun_tu_pian_ming_txt_wen_jian_de_lu_jing, temp_zui_hou_yi_ge_tu_pian_de_ID);
+                string temp_wen_jian = fo.readOneFile(bao_cun_tu_pian_ming_txt_wen_jian_de_lu_jing, temp_bao_cun_tu_pian_ming_wen_jian_ming);
 
                 // 新文件内容
                 string temp_wen_jian_nei_rong = "";
@@ -85,7 +85,7 @@ public partial class Inc_up_yi_zhang_tu_pian : PublicClass
                     temp_wen_jian_nei_rong = temp_wen_jian + "," + shi_jian_mu_lu(n_d_dqsj.ToString()) + n_v_tu_pian_ming + "*" + temp_tu_pian_id;
                 }
 
-                fo.writeOneFile(bao_cun_tu_pian_ming_txt_wen_jian_de_lu_jing, temp_zui_hou_yi_ge_tu_pian_de_ID, temp_wen_jian_nei_rong);
+                fo.writeOneFile(bao_cun_tu_pian_ming_txt_wen_jian_de_lu_jing, temp_bao_cun_tu_pian_ming_wen_jian_ming, temp_wen_jian_nei_rong);
 
 
                 // 上传的图片最终存储的路径
