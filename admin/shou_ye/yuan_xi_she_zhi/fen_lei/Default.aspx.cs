@@ -327,17 +327,17 @@ public class _Default : PublicClass,System.Web.SessionState.IRequiresSessionStat
 
     public string MakePageUrl(string dang_qian_biao_qian, string zhi) //执行打造 Url
     {
-        string etr = "?"; //替换字符
+        string fen_ye_url = "?"; //替换字符
         string fen_ge_fu = ""; //替换字符  
 
 
         if (dang_qian_biao_qian == "ye")
         {
-                etr += fen_ge_fu + "ye=" + zhi;
+                fen_ye_url += fen_ge_fu + "ye=" + zhi;
                 fen_ge_fu = "&";
         }
 
-        return etr; //返回替换字符
+        return fen_ye_url; //返回替换字符
     }
 
 
