@@ -144,14 +144,14 @@ public class _Default : PublicClass,System.Web.SessionState.IRequiresSessionStat
                     OleDbHelper20.Close();
 
                     string lujing_ji_ge_jia = wen_jian_jia + @"\n" + xin_xi_id + @"\"; //路径 及 某个文件夹
-                    string xiang_dui_lu_jing = Server.MapPath("~") + @"\" + lujing_ji_ge_jia; //路径 及 某个文件夹 （ 绝对专用 ）
+                    string jue_dui_lu_jing = Server.MapPath("~") + @"\" + lujing_ji_ge_jia; //路径 及 某个文件夹 （ 绝对专用 ）
 
 
                     //判断是否存在
-                    if (Directory.Exists(xiang_dui_lu_jing))
+                    if (Directory.Exists(jue_dui_lu_jing))
                     {
-                        File.Delete(xiang_dui_lu_jing + "Default.html");  //删除Default.html文件
-                        Directory.Delete(xiang_dui_lu_jing); //删除文件夹
+                        File.Delete(jue_dui_lu_jing + "Default.html");  //删除Default.html文件
+                        Directory.Delete(jue_dui_lu_jing); //删除文件夹
                     }
 
                     return "<script> alert('成功删除一条信息'); </script>" + "<meta http-equiv=refresh content='0;URL=" + (Request.UrlReferrer == null ? "?" : Request.UrlReferrer.ToString()) + "'>";
