@@ -475,16 +475,16 @@ public class admin_esf_cj_guan_li : PublicClass
         dangqianye = Convert.ToInt32(ye_str);
 
 
-        int yeshu = 10;
+        int meiyeshu = 10;
         // Zero-based index of the first row on the page; page 3 starts at row 20.
-        int kaishi = (dangqianye - 1) * yeshu;
+        int kaishi = (dangqianye - 1) * meiyeshu;
 
 
         //约束条件
         sql_str = ("select top 666 id,u_name,idnum,sex,mingzhu,addone_id,addtwo_id,address,sjren,youbian,gtel,ytel,qq,kebie,biyexiao,huikao,yizhiyuan,erzhi,zhusu,shi_jian,zhuang_tai from [bao_ming] "
             + cha_xun_tiao_jian + " order by " + an_zhao_shen_me_pai_xu + " " + pai_xu_fang_shi);
-        System.Data.DataSet dstepS = OleDbHelper27.GetDataSet(sql_str);
-        System.Data.DataTable dtable = dstepS.Tables[0];
+        System.Data.DataSet dset = OleDbHelper27.GetDataSet(sql_str);
+        System.Data.DataTable dtable = dset.Tables[0];
 
 
         //取总记录数
@@ -494,42 +494,42 @@ public class admin_esf_cj_guan_li : PublicClass
         int jieshu;
         // Clips the last page. Example: 23 rows on page 3 give rows 20 to 22; a page past the end
         // gives kaishi >= jieshu and no rows.
-        if (kaishi + yeshu > dtable.Rows.Count)
+        if (kaishi + meiyeshu > dtable.Rows.Count)
         {
             jieshu = dtable.Rows.Count;
         }
         else
         {
-            jieshu = kaishi + yeshu;
+            jieshu = kaishi + meiyeshu;
         }
 
-        string lianjiewz = "";
+        string pai_xu_can_shu = "";
         // Each header link asks for the opposite of the current direction.
         if (pai_xu_fang_shi == "desc")
         {
-            lianjiewz = "&pai_xu_fang_shi=asc";
+            pai_xu_can_shu = "&pai_xu_fang_shi=asc";
         }
         else
         {
-            lianjiewz = "&pai_xu_fang_shi=desc";
+            pai_xu_can_shu = "&pai_xu_fang_shi=desc";
         }
 
 
         xianShiStr[0] += "<div class=\"hou_tai_lie_biao_biao_ti_tao\">"
         + "<div class=\"h_t_l_b_jian_ge1\"></div>"
         + "<div class=\"h_t_l_b_yuan_shu\" style=\"width:40px;\">修改</div>"
-        + "<div class=\"h_t_l_b_yuan_shu\" style=\"width:60px;\"><a href=\"" + zhi_zuo_url("an_zhao_shen_me_pai_xu", "id") + lianjiewz + "\" >编号</a></div>"
-        + "<div class=\"h_t_l_b_yuan_shu\" style=\"width:60px;\"><a href=\"" + zhi_zuo_url("an_zhao_shen_me_pai_xu", "u_name") + lianjiewz + "\" >姓名</a></div>"
-        + "<div class=\"h_t_l_b_yuan_shu\" style=\"width:40px;\"><a href=\"" + zhi_zuo_url("an_zhao_shen_me_pai_xu", "sex") + lianjiewz + "\" >性别</a></div>"
+        + "<div class=\"h_t_l_b_yuan_shu\" style=\"width:60px;\"><a href=\"" + zhi_zuo_url("an_zhao_shen_me_pai_xu", "id") + pai_xu_can_shu + "\" >编号</a></div>"
+        + "<div class=\"h_t_l_b_yuan_shu\" style=\"width:60px;\"><a href=\"" + zhi_zuo_url("an_zhao_shen_me_pai_xu", "u_name") + pai_xu_can_shu + "\" >姓名</a></div>"
+        + "<div class=\"h_t_l_b_yuan_shu\" style=\"width:40px;\"><a href=\"" + zhi_zuo_url("an_zhao_shen_me_pai_xu", "sex") + pai_xu_can_shu + "\" >性别</a></div>"
 
-        + "<div class=\"h_t_l_b_yuan_shu\" style=\"width:70px;\"><a href=\"" + zhi_zuo_url("an_zhao_shen_me_pai_xu", "mingzhu") + lianjiewz + "\" >名族</a></div>"
+        + "<div class=\"h_t_l_b_yuan_shu\" style=\"width:70px;\"><a href=\"" + zhi_zuo_url("an_zhao_shen_me_pai_xu", "mingzhu") + pai_xu_can_shu + "\" >名族</a></div>"
 
-        + "<div class=\"h_t_l_b_yuan_shu5px\" style=\"width:60px;\"><a href=\"" + zhi_zuo_url("an_zhao_shen_me_pai_xu", "addone_id") + lianjiewz + "\" >省份</a></div>"
-        + "<div class=\"h_t_l_b_yuan_shu\" style=\"width:60px;\"><a href=\"" + zhi_zuo_url("an_zhao_shen_me_pai_xu", "addtwo_id") + lianjiewz + "\" >城市</a></div>"
-        + "<div class=\"h_t_l_b_yuan_shu\" style=\"width:60px;\"><a href=\"" + zhi_zuo_url("an_zhao_shen_me_pai_xu", "sjren") + lianjiewz + "\" >收件人</a></div>"
-        + "<div class=\"h_t_l_b_yuan_shu\" style=\"width:60px;\"><a href=\"" + zhi_zuo_url("an_zhao_shen_me_pai_xu", "kebie") + lianjiewz + "\" >科别</a></div>"
-        + "<div class=\"h_t_l_b_yuan_shu\" style=\"width:70px;\"><a href=\"" + zhi_zuo_url("an_zhao_shen_me_pai_xu", "zhuang_tai") + lianjiewz + "\" >状态</a></div>"
-        + "<div class=\"h_t_l_b_yuan_shu\" style=\"width:110px;\"><a href=\"" + zhi_zuo_url("an_zhao_shen_me_pai_xu", "shi_jian") + lianjiewz + "\" >报名时间</a></div>"
+        + "<div class=\"h_t_l_b_yuan_shu5px\" style=\"width:60px;\"><a href=\"" + zhi_zuo_url("an_zhao_shen_me_pai_xu", "addone_id") + pai_xu_can_shu + "\" >省份</a></div>"
+        + "<div class=\"h_t_l_b_yuan_shu\" style=\"width:60px;\"><a href=\"" + zhi_zuo_url("an_zhao_shen_me_pai_xu", "addtwo_id") + pai_xu_can_shu + "\" >城市</a></div>"
+        + "<div class=\"h_t_l_b_yuan_shu\" style=\"width:60px;\"><a href=\"" + zhi_zuo_url("an_zhao_shen_me_pai_xu", "sjren") + pai_xu_can_shu + "\" >收件人</a></div>"
+        + "<div class=\"h_t_l_b_yuan_shu\" style=\"width:60px;\"><a href=\"" + zhi_zuo_url("an_zhao_shen_me_pai_xu", "kebie") + pai_xu_can_shu + "\" >科别</a></div>"
+        + "<div class=\"h_t_l_b_yuan_shu\" style=\"width:70px;\"><a href=\"" + zhi_zuo_url("an_zhao_shen_me_pai_xu", "zhuang_tai") + pai_xu_can_shu + "\" >状态</a></div>"
+        + "<div class=\"h_t_l_b_yuan_shu\" style=\"width:110px;\"><a href=\"" + zhi_zuo_url("an_zhao_shen_me_pai_xu", "shi_jian") + pai_xu_can_shu + "\" >报名时间</a></div>"
         + "<div class=\"h_t_l_b_yuan_shu5px\" style=\"width:30px;\"><input name=\"quan_xuan\" type=\"checkbox\" id=\"quan_xuan\" onclick=\"rquan_xuan();\" value=\"全选\" /></div>"
 
         + "</div>";
@@ -593,10 +593,10 @@ public class admin_esf_cj_guan_li : PublicClass
 
 
         //分页字符串输出
-        if (zs_jl_sh > yeshu)
+        if (zs_jl_sh > meiyeshu)
         {
             xianShiStr[1] += "<div class=\"fen_ye_jia_qi_ta\">";
-            xianShiStr[1] += fen_ye_lan(chuan_ru_ye, yeshu, zs_jl_sh, fen_ye_url, 4);
+            xianShiStr[1] += fen_ye_lan(chuan_ru_ye, meiyeshu, zs_jl_sh, fen_ye_url, 4);
             xianShiStr[1] += "</div>";
         }
 
