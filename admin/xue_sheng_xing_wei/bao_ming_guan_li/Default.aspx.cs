@@ -536,8 +536,7 @@ public class admin_esf_cj_guan_li : PublicClass
 
 
         // Rows are table rows inside this table, under the header divs above.
-        string biao_ge_guan_jian = "<table width=\"980\">";
-        xianShiStr[0] += biao_ge_guan_jian;
+        xianShiStr[0] += "<table width=\"980\">";
 
         string zhuang_tai_wen_zi = "";
 
