@@ -89,7 +89,7 @@ public class admin_esf_cj_guan_li : PublicClass, System.Web.SessionState.IRequir
         string id = "";
         // Used only as the TryParse target. The id is kept as the original string.
         int idShu;
-        int shan_chu_shu = 0;
+        int xuan_ze_shu = 0;
 
         switch (xing_wei)
         {
@@ -119,8 +119,8 @@ public class admin_esf_cj_guan_li : PublicClass, System.Web.SessionState.IRequir
                     }
                     if (id != "0")
                     {
-                        shan_chu_shu += 1;
-                        if (shan_chu_shu == 1)
+                        xuan_ze_shu += 1;
+                        if (xuan_ze_shu == 1)
                         {
                             sql += " where id = " + id;
                         }
@@ -132,14 +132,14 @@ public class admin_esf_cj_guan_li : PublicClass, System.Web.SessionState.IRequir
                 }
                 // With no valid id the statement has no where clause, so it runs only when at
                 // least one id was collected.
-                if (shan_chu_shu != 0)
+                if (xuan_ze_shu != 0)
                 {
                     zheng_shu.OleDbHelper28.ExecuteCmd(sql);
                     zheng_shu.OleDbHelper28.Close();
                 }
                 // The same count is shown in the alert, and then the page reloads the referring
                 // page, or this list when no referrer was sent.
-                return "<script> alert('成功删除" + shan_chu_shu.ToString() + "条信息(*^__^*)'); </script><meta http-equiv=refresh content='0;URL=" + (Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : Request.Path) + "'>";
+                return "<script> alert('成功删除" + xuan_ze_shu.ToString() + "条信息(*^__^*)'); </script><meta http-equiv=refresh content='0;URL=" + (Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : Request.Path) + "'>";
 
 
             //设为录取
@@ -156,8 +156,8 @@ public class admin_esf_cj_guan_li : PublicClass, System.Web.SessionState.IRequir
                     }
                     if (id != "0")
                     {
-                        shan_chu_shu += 1;
-                        if (shan_chu_shu == 1)
+                        xuan_ze_shu += 1;
+                        if (xuan_ze_shu == 1)
                         {
                             sql += " where id = " + id;
                         }
@@ -167,12 +167,12 @@ public class admin_esf_cj_guan_li : PublicClass, System.Web.SessionState.IRequir
                         }
                     }
                 }
-                if (shan_chu_shu != 0)
+                if (xuan_ze_shu != 0)
                 {
                     zheng_shu.OleDbHelper28.ExecuteCmd(sql);
                     zheng_shu.OleDbHelper28.Close();
                 }
-                return "<script> alert('成功将" + shan_chu_shu.ToString() + "条报名名单设置为录取(*^__^*)'); </script><meta http-equiv=refresh content='0;URL=" + (Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : Request.Path) + "'>";
+                return "<script> alert('成功将" + xuan_ze_shu.ToString() + "条报名名单设置为录取(*^__^*)'); </script><meta http-equiv=refresh content='0;URL=" + (Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : Request.Path) + "'>";
 
             //取消录取
             case "qu_xiao_lu_qu":
@@ -187,8 +187,8 @@ public class admin_esf_cj_guan_li : PublicClass, System.Web.SessionState.IRequir
                     }
                     if (id != "0")
                     {
-                        shan_chu_shu += 1;
-                        if (shan_chu_shu == 1)
+                        xuan_ze_shu += 1;
+                        if (xuan_ze_shu == 1)
                         {
                             sql += " where id = " + id;
                         }
@@ -198,12 +198,12 @@ public class admin_esf_cj_guan_li : PublicClass, System.Web.SessionState.IRequir
                         }
                     }
                 }
-                if (shan_chu_shu != 0)
+                if (xuan_ze_shu != 0)
                 {
                     zheng_shu.OleDbHelper28.ExecuteCmd(sql);
                     zheng_shu.OleDbHelper28.Close();
                 }
-                return "<script> alert('成功将" + shan_chu_shu.ToString() + "条报名名单设置为取消录取(*^__^*)'); </script><meta http-equiv=refresh content='0;URL=" + (Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : Request.Path) + "'>";
+                return "<script> alert('成功将" + xuan_ze_shu.ToString() + "条报名名单设置为取消录取(*^__^*)'); </script><meta http-equiv=refresh content='0;URL=" + (Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : Request.Path) + "'>";
 
 
             //设为推荐
@@ -219,8 +219,8 @@ public class admin_esf_cj_guan_li : PublicClass, System.Web.SessionState.IRequir
                     }
                     if (id != "0")
                     {
-                        shan_chu_shu += 1;
-                        if (shan_chu_shu == 1)
+                        xuan_ze_shu += 1;
+                        if (xuan_ze_shu == 1)
                         {
                             sql += " where id = " + id;
                         }
@@ -230,12 +230,12 @@ public class admin_esf_cj_guan_li : PublicClass, System.Web.SessionState.IRequir
                         }
                     }
                 }
-                if (shan_chu_shu != 0)
+                if (xuan_ze_shu != 0)
                 {
                     zheng_shu.OleDbHelper28.ExecuteCmd(sql);
                     zheng_shu.OleDbHelper28.Close();
                 }
-                return "<script> alert('成功将" + shan_chu_shu.ToString() + "条信息设为推荐(*^__^*)'); </script><meta http-equiv=refresh content='0;URL=" + (Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : Request.Path) + "'>";
+                return "<script> alert('成功将" + xuan_ze_shu.ToString() + "条信息设为推荐(*^__^*)'); </script><meta http-equiv=refresh content='0;URL=" + (Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : Request.Path) + "'>";
 
             //设为取消推荐
             case "qu_xiao_tui_jian":
@@ -250,8 +250,8 @@ public class admin_esf_cj_guan_li : PublicClass, System.Web.SessionState.IRequir
                     }
                     if (id != "0")
                     {
-                        shan_chu_shu += 1;
-                        if (shan_chu_shu == 1)
+                        xuan_ze_shu += 1;
+                        if (xuan_ze_shu == 1)
                         {
                             sql += " where id = " + id;
                         }
@@ -261,12 +261,12 @@ public class admin_esf_cj_guan_li : PublicClass, System.Web.SessionState.IRequir
                         }
                     }
                 }
-                if (shan_chu_shu != 0)
+                if (xuan_ze_shu != 0)
                 {
                     zheng_shu.OleDbHelper28.ExecuteCmd(sql);
                     zheng_shu.OleDbHelper28.Close();
                 }
-                return "<script> alert('成功取消推荐" + shan_chu_shu.ToString() + "条信息(*^__^*)'); </script><meta http-equiv=refresh content='0;URL=" + (Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : Request.Path) + "'>";
+                return "<script> alert('成功取消推荐" + xuan_ze_shu.ToString() + "条信息(*^__^*)'); </script><meta http-equiv=refresh content='0;URL=" + (Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : Request.Path) + "'>";
 
             // An empty action shows the filtered, sorted and paged list.
             case "":
@@ -277,7 +277,7 @@ public class admin_esf_cj_guan_li : PublicClass, System.Web.SessionState.IRequir
                 // This prefix is added once, by whichever filter applies first, and is then
                 // cleared so later filters add only " and ...". For example, status 1 plus sex 男
                 // gives " where id > 0  and zhuang_tai = 1 and sex like '%男%'".
-                string su_yin_te_zheng = " where id > 0 ";
+                string tiao_jian_qian_zhui = " where id > 0 ";
                 int zhuangTaiShu;
                 // A single quote in the keyword is doubled, so it stays part of the LIKE string
                 // literal.
@@ -286,102 +286,102 @@ public class admin_esf_cj_guan_li : PublicClass, System.Web.SessionState.IRequir
                 // embedded as a number.
                 if (zhuang_tai != "" && int.TryParse(zhuang_tai, out zhuangTaiShu))
                 {
-                    sqlChaXunTiaoJian += su_yin_te_zheng + " and zhuang_tai = " + zhuangTaiShu + "";
-                    su_yin_te_zheng = "";
+                    sqlChaXunTiaoJian += tiao_jian_qian_zhui + " and zhuang_tai = " + zhuangTaiShu + "";
+                    tiao_jian_qian_zhui = "";
                 }
                 // "0" is the default for sex, education and search field, and means "no filter".
                 if (Gender != "0")
                 {
-                    sqlChaXunTiaoJian += su_yin_te_zheng + " and sex like '%" + (Gender ?? "").Replace("'", "''") + "%'";
-                    su_yin_te_zheng = "";
+                    sqlChaXunTiaoJian += tiao_jian_qian_zhui + " and sex like '%" + (Gender ?? "").Replace("'", "''") + "%'";
+                    tiao_jian_qian_zhui = "";
                 }
                 if (Education != "0")
                 {
-                    sqlChaXunTiaoJian += su_yin_te_zheng + " and xue_li like '%" + (Education ?? "").Replace("'", "''") + "%'";
-                    su_yin_te_zheng = "";
+                    sqlChaXunTiaoJian += tiao_jian_qian_zhui + " and xue_li like '%" + (Education ?? "").Replace("'", "''") + "%'";
+                    tiao_jian_qian_zhui = "";
                 }
                 if (SearchField != "0")
                 {
                     if (SearchField == "u_name")
                     {
-                        sqlChaXunTiaoJian += su_yin_te_zheng + " and u_name like '%" + guanJianCi + "%'";
-                        su_yin_te_zheng = "";
+                        sqlChaXunTiaoJian += tiao_jian_qian_zhui + " and u_name like '%" + guanJianCi + "%'";
+                        tiao_jian_qian_zhui = "";
                     }
                     else if (SearchField == "idnum")
                     {
-                        sqlChaXunTiaoJian += su_yin_te_zheng + " and idnum like '%" + guanJianCi + "%'";
-                        su_yin_te_zheng = "";
+                        sqlChaXunTiaoJian += tiao_jian_qian_zhui + " and idnum like '%" + guanJianCi + "%'";
+                        tiao_jian_qian_zhui = "";
                     }
                     else if (SearchField == "addone_id")
                     {
-                        sqlChaXunTiaoJian += su_yin_te_zheng + " and addone_id like '%" + guanJianCi + "%'";
-                        su_yin_te_zheng = "";
+                        sqlChaXunTiaoJian += tiao_jian_qian_zhui + " and addone_id like '%" + guanJianCi + "%'";
+                        tiao_jian_qian_zhui = "";
                     }
                     else if (SearchField == "address")
                     {
-                        sqlChaXunTiaoJian += su_yin_te_zheng + " and address like '%" + guanJianCi + "%'";
-                        su_yin_te_zheng = "";
+                        sqlChaXunTiaoJian += tiao_jian_qian_zhui + " and address like '%" + guanJianCi + "%'";
+                        tiao_jian_qian_zhui = "";
                     }
                     else if (SearchField == "sjren")
                     {
-                        sqlChaXunTiaoJian += su_yin_te_zheng + " and sjren like '%" + guanJianCi + "%'";
-                        su_yin_te_zheng = "";
+                        sqlChaXunTiaoJian += tiao_jian_qian_zhui + " and sjren like '%" + guanJianCi + "%'";
+                        tiao_jian_qian_zhui = "";
                     }
                     else if (SearchField == "youbian")
                     {
-                        sqlChaXunTiaoJian += su_yin_te_zheng + " and youbian like '%" + guanJianCi + "%'";
-                        su_yin_te_zheng = "";
+                        sqlChaXunTiaoJian += tiao_jian_qian_zhui + " and youbian like '%" + guanJianCi + "%'";
+                        tiao_jian_qian_zhui = "";
                     }
                     else if (SearchField == "gtel")
                     {
-                        sqlChaXunTiaoJian += su_yin_te_zheng + " and gtel like '%" + guanJianCi + "%'";
-                        su_yin_te_zheng = "";
+                        sqlChaXunTiaoJian += tiao_jian_qian_zhui + " and gtel like '%" + guanJianCi + "%'";
+                        tiao_jian_qian_zhui = "";
                     }
                     else if (SearchField == "ytel")
                     {
-                        sqlChaXunTiaoJian += su_yin_te_zheng + " and ytel like '%" + guanJianCi + "%'";
-                        su_yin_te_zheng = "";
+                        sqlChaXunTiaoJian += tiao_jian_qian_zhui + " and ytel like '%" + guanJianCi + "%'";
+                        tiao_jian_qian_zhui = "";
                     }
                     else if (SearchField == "qq")
                     {
-                        sqlChaXunTiaoJian += su_yin_te_zheng + " and qq like '%" + guanJianCi + "%'";
-                        su_yin_te_zheng = "";
+                        sqlChaXunTiaoJian += tiao_jian_qian_zhui + " and qq like '%" + guanJianCi + "%'";
+                        tiao_jian_qian_zhui = "";
                     }
                     else if (SearchField == "kebie")
                     {
-                        sqlChaXunTiaoJian += su_yin_te_zheng + " and kebie like '%" + guanJianCi + "%'";
-                        su_yin_te_zheng = "";
+                        sqlChaXunTiaoJian += tiao_jian_qian_zhui + " and kebie like '%" + guanJianCi + "%'";
+                        tiao_jian_qian_zhui = "";
                     }
                     else if (SearchField == "biyexiao")
                     {
-                        sqlChaXunTiaoJian += su_yin_te_zheng + " and biyexiao like '%" + guanJianCi + "%'";
-                        su_yin_te_zheng = "";
+                        sqlChaXunTiaoJian += tiao_jian_qian_zhui + " and biyexiao like '%" + guanJianCi + "%'";
+                        tiao_jian_qian_zhui = "";
                     }
                     else if (SearchField == "huikao")
                     {
-                        sqlChaXunTiaoJian += su_yin_te_zheng + " and huikao like '%" + guanJianCi + "%'";
-                        su_yin_te_zheng = "";
+                        sqlChaXunTiaoJian += tiao_jian_qian_zhui + " and huikao like '%" + guanJianCi + "%'";
+                        tiao_jian_qian_zhui = "";
                     }
                     else if (SearchField == "yizhiyuan")
                     {
-                        sqlChaXunTiaoJian += su_yin_te_zheng + " and yizhiyuan like '%" + guanJianCi + "%'";
-                        su_yin_te_zheng = "";
+                        sqlChaXunTiaoJian += tiao_jian_qian_zhui + " and yizhiyuan like '%" + guanJianCi + "%'";
+                        tiao_jian_qian_zhui = "";
                     }
                     else if (SearchField == "erzhi")
                     {
-                        sqlChaXunTiaoJian += su_yin_te_zheng + " and erzhi like '%" + guanJianCi + "%'";
-                        su_yin_te_zheng = "";
+                        sqlChaXunTiaoJian += tiao_jian_qian_zhui + " and erzhi like '%" + guanJianCi + "%'";
+                        tiao_jian_qian_zhui = "";
                     }
                     else if (SearchField == "zhusu")
                     {
-                        sqlChaXunTiaoJian += su_yin_te_zheng + " and zhusu like '%" + guanJianCi + "%'";
-                        su_yin_te_zheng = "";
+                        sqlChaXunTiaoJian += tiao_jian_qian_zhui + " and zhusu like '%" + guanJianCi + "%'";
+                        tiao_jian_qian_zhui = "";
                     }
                 }
                 // With no filter applied, the condition is just the bare " where id > 0 " prefix.
                 if (sqlChaXunTiaoJian == "")
                 {
-                    sqlChaXunTiaoJian = su_yin_te_zheng;
+                    sqlChaXunTiaoJian = tiao_jian_qian_zhui;
                 }
                 // "{$di_ji_ye}" is left as a placeholder in the page URL handed to fen_ye_lan.
                 string[] strList = xin_xi_lie_biao_fen_ye(sqlChaXunTiaoJian, an_zhao_shen_me_pai_xu, pai_xu_fang_shi, BuildUrl("ye", "{$di_ji_ye}"));
@@ -408,12 +408,12 @@ public class admin_esf_cj_guan_li : PublicClass, System.Web.SessionState.IRequir
         string sortExpression = "";
 
         sortExpression = Request.QueryString["ye"];
-        // pageSum keeps the raw "ye" value, which is 0 when the parameter is absent or not a
+        // chuan_ru_ye keeps the raw "ye" value, which is 0 when the parameter is absent or not a
         // number, and this is what fen_ye_lan receives. The row offset below uses page 1 for any
         // page below 1.
-        int pageSum;
-        int.TryParse(sortExpression, out pageSum);
-        if (pageSum < 1)
+        int chuan_ru_ye;
+        int.TryParse(sortExpression, out chuan_ru_ye);
+        if (chuan_ru_ye < 1)
         {
             sortExpression = "1";
         }
@@ -429,16 +429,16 @@ public class admin_esf_cj_guan_li : PublicClass, System.Web.SessionState.IRequir
          DataTable theTable =zheng_shu.OleDbHelper28.GetDataSet(sortExpression).Tables[0];
 
         int Sum = theTable.Rows.Count;
-        int hang_shu;
+        int jie_shu;
         // The end index is clamped to the row count. For 23 rows on page 3, rows 20 to 22 are
         // shown. A page past the end shows no rows.
         if (n + PageSize > theTable.Rows.Count)
         {
-            hang_shu = theTable.Rows.Count;
+            jie_shu = theTable.Rows.Count;
         }
         else
         {
-            hang_shu = n + PageSize;
+            jie_shu = n + PageSize;
         }
 
 
@@ -466,20 +466,20 @@ public class admin_esf_cj_guan_li : PublicClass, System.Web.SessionState.IRequir
 
 
         strArr[0] += "<table width=\"980\">";
-        string xi_yun_rong = "";
+        string zhuang_tai_wen_zi = "";
         // Numbering restarts at 1 on every page, matching the xuan_ze1 to xuan_ze10 names read by
         // the batch actions. Each checkbox value carries the row id.
         int i_xu_hao = 1;
-        for (int i = n; i < hang_shu; i++)
+        for (int i = n; i < jie_shu; i++)
         {
             // Only "0" is shown as 正常. Any other status value is shown in red as 已被取消.
             if (theTable.Rows[i]["zhuang_tai"].ToString() == "0")
             {
-                xi_yun_rong = "正常";
+                zhuang_tai_wen_zi = "正常";
             }
             else
             {
-                xi_yun_rong = "<font color=\"red\">已被取消</font>";
+                zhuang_tai_wen_zi = "<font color=\"red\">已被取消</font>";
             }
 
             strArr[0] += "<tr onmouseover=\"className='A'\" onmouseout=\"className='V'\"><td>";
@@ -494,7 +494,7 @@ public class admin_esf_cj_guan_li : PublicClass, System.Web.SessionState.IRequir
             strArr[0] += "<div class=\"h_t_l_b_yuan_shu\" style=\"width:40px;\"><font color=\"red\">" + HttpUtility.HtmlEncode(theTable.Rows[i]["sex"].ToString().Split(' ')[0]) + "</font></a></div>";
             strArr[0] += "<div class=\"h_t_l_b_yuan_shu5px\" style=\"width:70px;\">" + HttpUtility.HtmlEncode(theTable.Rows[i]["xue_li"].ToString()) + "</div>";
             strArr[0] += "<div class=\"h_t_l_b_yuan_shu\" style=\"width:200px;\">" + HttpUtility.HtmlEncode(theTable.Rows[i]["zheng_shu"].ToString()) + "</div>";
-            strArr[0] += "<div class=\"h_t_l_b_yuan_shu\" style=\"width:70px;\">" + xi_yun_rong + "</div>";
+            strArr[0] += "<div class=\"h_t_l_b_yuan_shu\" style=\"width:70px;\">" + zhuang_tai_wen_zi + "</div>";
             strArr[0] += "<div class=\"h_t_l_b_yuan_shu\" style=\"width:110px;\">" + HttpUtility.HtmlEncode(theTable.Rows[i]["ru_xue_shi_jian"].ToString().Split(' ')[0]) + "</div>";
             strArr[0] += "<div class=\"h_t_l_b_yuan_shu\" style=\"width:110px;\">" + HttpUtility.HtmlEncode(theTable.Rows[i]["bi_ye_shi_jian"].ToString().Split(' ')[0]) + "</div>";
             strArr[0] += "<div class=\"h_t_l_b_yuan_shu5px\" style=\"width:30px;\"><input name=\"xuan_ze" + i_xu_hao + "\" type=\"checkbox\" id=\"xuan_ze" + i_xu_hao + "\" value=\"" + HttpUtility.HtmlAttributeEncode(theTable.Rows[i]["id"].ToString()) + "\" /></div>";
@@ -512,7 +512,7 @@ public class admin_esf_cj_guan_li : PublicClass, System.Web.SessionState.IRequir
         if (Sum > PageSize)
         {
             strArr[1] += "<div class=\"fen_ye_jia_qi_ta\">";
-            strArr[1] += fen_ye_lan(pageSum, PageSize, Sum, fen_ye_url, 4);
+            strArr[1] += fen_ye_lan(chuan_ru_ye, PageSize, Sum, fen_ye_url, 4);
             strArr[1] += "</div>";
         }
 
@@ -534,61 +534,61 @@ public class admin_esf_cj_guan_li : PublicClass, System.Web.SessionState.IRequir
     public string BuildUrl(string dang_qian_biao_qian, string zhi)
     {
         string url = "?";
-        string su_yin = "";
+        string fen_ge_fu = "";
 
         // "desc" is the default direction, so it is left out of the link.
         if (dang_qian_biao_qian != "pai_xu_fang_shi" && pai_xu_fang_shi != "desc")
         {
-            url += su_yin + "pai_xu_fang_shi=" + pai_xu_fang_shi;
-            su_yin = "&";
+            url += fen_ge_fu + "pai_xu_fang_shi=" + pai_xu_fang_shi;
+            fen_ge_fu = "&";
         }
         if (dang_qian_biao_qian != "an_zhao_shen_me_pai_xu" && an_zhao_shen_me_pai_xu != "0")
         {
-            url += su_yin + "an_zhao_shen_me_pai_xu=" + an_zhao_shen_me_pai_xu;
-            su_yin = "&";
+            url += fen_ge_fu + "an_zhao_shen_me_pai_xu=" + an_zhao_shen_me_pai_xu;
+            fen_ge_fu = "&";
         }
         // The status default is "", and "0" is a filter of its own.
         if (dang_qian_biao_qian != "zhuang_tai" && zhuang_tai != "")
         {
-            url += su_yin + "zhuang_tai=" + HttpUtility.UrlEncode(zhuang_tai);
-            su_yin = "&";
+            url += fen_ge_fu + "zhuang_tai=" + HttpUtility.UrlEncode(zhuang_tai);
+            fen_ge_fu = "&";
         }
         // "0" is the default of the search field, sex and education, so it is left out.
         if (SearchField != "0")
         {
-            url += su_yin + "ggclx=" + HttpUtility.UrlEncode(SearchField) + "&guan_jian_ci=" + HttpUtility.UrlEncode(guan_jian_ci);
-            su_yin = "&";
+            url += fen_ge_fu + "ggclx=" + HttpUtility.UrlEncode(SearchField) + "&guan_jian_ci=" + HttpUtility.UrlEncode(guan_jian_ci);
+            fen_ge_fu = "&";
         }
         if (Gender != "0")
         {
-            url += su_yin + "sex=" + HttpUtility.UrlEncode(Gender);
-            su_yin = "&";
+            url += fen_ge_fu + "sex=" + HttpUtility.UrlEncode(Gender);
+            fen_ge_fu = "&";
         }
         if (Education != "0")
         {
-            url += su_yin + "xue_li=" + HttpUtility.UrlEncode(Education);
-            su_yin = "&";
+            url += fen_ge_fu + "xue_li=" + HttpUtility.UrlEncode(Education);
+            fen_ge_fu = "&";
         }
 
         if (dang_qian_biao_qian == "ye")
         {
-            url += su_yin + "ye=" + zhi;
-            su_yin = "&";
+            url += fen_ge_fu + "ye=" + zhi;
+            fen_ge_fu = "&";
         }
         if (dang_qian_biao_qian == "pai_xu_fang_shi")
         {
-            url += su_yin + "pai_xu_fang_shi=" + zhi;
-            su_yin = "&";
+            url += fen_ge_fu + "pai_xu_fang_shi=" + zhi;
+            fen_ge_fu = "&";
         }
         if (dang_qian_biao_qian == "an_zhao_shen_me_pai_xu")
         {
-            url += su_yin + "an_zhao_shen_me_pai_xu=" + zhi;
-            su_yin = "&";
+            url += fen_ge_fu + "an_zhao_shen_me_pai_xu=" + zhi;
+            fen_ge_fu = "&";
         }
         if (dang_qian_biao_qian == "zhuang_tai")
         {
-            url += su_yin + "zhuang_tai=" + zhi;
-            su_yin = "&";
+            url += fen_ge_fu + "zhuang_tai=" + zhi;
+            fen_ge_fu = "&";
         }
 
         return url;
