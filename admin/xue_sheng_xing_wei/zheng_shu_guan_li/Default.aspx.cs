@@ -405,28 +405,28 @@ public class admin_esf_cj_guan_li : PublicClass, System.Web.SessionState.IRequir
     {
         string[] strArr = new string[] { "", "" };
 
-        string sortExpression = "";
+        string ye_str = "";
 
-        sortExpression = Request.QueryString["ye"];
+        ye_str = Request.QueryString["ye"];
         // chuan_ru_ye keeps the raw "ye" value, which is 0 when the parameter is absent or not a
         // number, and this is what fen_ye_lan receives. The row offset below uses page 1 for any
         // page below 1.
         int chuan_ru_ye;
-        int.TryParse(sortExpression, out chuan_ru_ye);
+        int.TryParse(ye_str, out chuan_ru_ye);
         if (chuan_ru_ye < 1)
         {
-            sortExpression = "1";
+            ye_str = "1";
         }
-        int PageIndex = Convert.ToInt32(sortExpression);
+        int PageIndex = Convert.ToInt32(ye_str);
         int PageSize = 10;
         // This is the zero-based first row of the page: page 3 starts at row 20.
         int n = (PageIndex - 1) * PageSize;
 
         // At most 666 rows are fetched, and paging is done in memory over that table. Sum and the
         // pager therefore never go beyond 666 rows, which is 67 pages of 10.
-        sortExpression = "select top 666 id,u_name,idnum,sex,ru_xue_shi_jian,bi_ye_shi_jian,xue_li,zheng_shu ,zhuang_tai from [zheng_shu] " + cha_xun_tiao_jian + " order by " + an_zhao_shen_me_pai_xu + " " + pai_xu_fang_shi;
+        string sql_str = "select top 666 id,u_name,idnum,sex,ru_xue_shi_jian,bi_ye_shi_jian,xue_li,zheng_shu ,zhuang_tai from [zheng_shu] " + cha_xun_tiao_jian + " order by " + an_zhao_shen_me_pai_xu + " " + pai_xu_fang_shi;
        
-         DataTable theTable =zheng_shu.OleDbHelper28.GetDataSet(sortExpression).Tables[0];
+         DataTable theTable =zheng_shu.OleDbHelper28.GetDataSet(sql_str).Tables[0];
 
         int Sum = theTable.Rows.Count;
         int jie_shu;
