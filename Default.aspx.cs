@@ -261,50 +261,50 @@ public class _Default : PublicClass, System.Web.SessionState.IRequiresSessionSta
         #endregion
         #region 全局变量处理（包括缓存问题）
         sql = "select gong_si_qu_yu,lian_xi_ren,di_zhi,dian_hua1,dian_hua2,dian_hua3,you_xiang,bie_an,wan_zhan_ming,gong_zuo_shi_jian,yun_fei,mian_yun_fei,tong_ji_dai_ma,fu_wu_fan_wei,qq1,qq2,qq3 from [guang_li_yuan] where id = 1";
-        OleDbDataReader dain = OleDbHelper2.GetDataReader(sql);
+        OleDbDataReader dr_pei_zhi = OleDbHelper2.GetDataReader(sql);
         // The Read result is not checked, so a row with id = 1 must exist; reading columns with no
         // current row throws.
-        dain.Read();
-        pageStr = pageStr.Replace("{$gong_si_qu_yu}", huan_yuan_te_shu_fu_hao(dain["gong_si_qu_yu"].ToString()));
-        pageStr = pageStr.Replace("{$lian_xi_ren}", huan_yuan_te_shu_fu_hao(dain["lian_xi_ren"].ToString()));
-        pageStr = pageStr.Replace("{$di_zhi}", huan_yuan_te_shu_fu_hao(dain["di_zhi"].ToString()));
-        pageStr = pageStr.Replace("{$dian_hua1}", huan_yuan_te_shu_fu_hao(dain["dian_hua1"].ToString()));
+        dr_pei_zhi.Read();
+        pageStr = pageStr.Replace("{$gong_si_qu_yu}", huan_yuan_te_shu_fu_hao(dr_pei_zhi["gong_si_qu_yu"].ToString()));
+        pageStr = pageStr.Replace("{$lian_xi_ren}", huan_yuan_te_shu_fu_hao(dr_pei_zhi["lian_xi_ren"].ToString()));
+        pageStr = pageStr.Replace("{$di_zhi}", huan_yuan_te_shu_fu_hao(dr_pei_zhi["di_zhi"].ToString()));
+        pageStr = pageStr.Replace("{$dian_hua1}", huan_yuan_te_shu_fu_hao(dr_pei_zhi["dian_hua1"].ToString()));
         // The " - " separator is added even when the number is empty.
-        pageStr = pageStr.Replace("{$dian_hua2}", " - " + huan_yuan_te_shu_fu_hao(dain["dian_hua2"].ToString()));
-        pageStr = pageStr.Replace("{$dian_hua3}", " - " + huan_yuan_te_shu_fu_hao(dain["dian_hua3"].ToString()));
-        pageStr = pageStr.Replace("{$you_xiang}", huan_yuan_te_shu_fu_hao(dain["you_xiang"].ToString()));
-        pageStr = pageStr.Replace("{$bie_an}", huan_yuan_te_shu_fu_hao(dain["bie_an"].ToString()));
-        string wang_zhan_ming = huan_yuan_te_shu_fu_hao(dain["wan_zhan_ming"].ToString());
+        pageStr = pageStr.Replace("{$dian_hua2}", " - " + huan_yuan_te_shu_fu_hao(dr_pei_zhi["dian_hua2"].ToString()));
+        pageStr = pageStr.Replace("{$dian_hua3}", " - " + huan_yuan_te_shu_fu_hao(dr_pei_zhi["dian_hua3"].ToString()));
+        pageStr = pageStr.Replace("{$you_xiang}", huan_yuan_te_shu_fu_hao(dr_pei_zhi["you_xiang"].ToString()));
+        pageStr = pageStr.Replace("{$bie_an}", huan_yuan_te_shu_fu_hao(dr_pei_zhi["bie_an"].ToString()));
+        string wang_zhan_ming = huan_yuan_te_shu_fu_hao(dr_pei_zhi["wan_zhan_ming"].ToString());
         pageStr = pageStr.Replace("{$wang_zhan_ming}", wang_zhan_ming);
-        pageStr = pageStr.Replace("{$gong_zuo_shi_jian}", huan_yuan_te_shu_fu_hao(dain["gong_zuo_shi_jian"].ToString()));
+        pageStr = pageStr.Replace("{$gong_zuo_shi_jian}", huan_yuan_te_shu_fu_hao(dr_pei_zhi["gong_zuo_shi_jian"].ToString()));
         // These two values are inserted as stored, without huan_yuan_te_shu_fu_hao.
-        string yun_fei = dain["yun_fei"].ToString();
-        string mian_yun_fei = dain["mian_yun_fei"].ToString();
+        string yun_fei = dr_pei_zhi["yun_fei"].ToString();
+        string mian_yun_fei = dr_pei_zhi["mian_yun_fei"].ToString();
         pageStr = pageStr.Replace("{$yun_fei}", yun_fei);
         pageStr = pageStr.Replace("{$mian_yun_fei}", mian_yun_fei);
-        pageStr = pageStr.Replace("{$tong_ji_dai_ma}", huan_yuan_te_shu_fu_hao(dain["tong_ji_dai_ma"].ToString()));
+        pageStr = pageStr.Replace("{$tong_ji_dai_ma}", huan_yuan_te_shu_fu_hao(dr_pei_zhi["tong_ji_dai_ma"].ToString()));
 
         // An empty value blanks the placeholder instead of producing a chat link with no account
         // number.
-        if (dain["qq1"].ToString() != "")
+        if (dr_pei_zhi["qq1"].ToString() != "")
         {
-            pageStr = pageStr.Replace("{$qq1}", "<a target=\"_blank\" href=\"http://wpa.qq.com/msgrd?v=3&#038;uin=" + dain["qq1"].ToString() + "&#038;site=qq&#038;menu=yes\"><img border=\"0\" src=\"http://wpa.qq.com/pa?p=2:" + dain["qq1"].ToString() + ":41\" alt=\"点击这里给"+wang_zhan_ming+"发消息\" title=\"点击这里给" + wang_zhan_ming + "发消息\"></a>");
+            pageStr = pageStr.Replace("{$qq1}", "<a target=\"_blank\" href=\"http://wpa.qq.com/msgrd?v=3&#038;uin=" + dr_pei_zhi["qq1"].ToString() + "&#038;site=qq&#038;menu=yes\"><img border=\"0\" src=\"http://wpa.qq.com/pa?p=2:" + dr_pei_zhi["qq1"].ToString() + ":41\" alt=\"点击这里给"+wang_zhan_ming+"发消息\" title=\"点击这里给" + wang_zhan_ming + "发消息\"></a>");
         }
         else
         {
             pageStr = pageStr.Replace("{$qq1}", "");
         }
-        if (dain["qq2"].ToString() != "")
+        if (dr_pei_zhi["qq2"].ToString() != "")
         {
-            pageStr = pageStr.Replace("{$qq2}", "<a target=\"_blank\" href=\"http://wpa.qq.com/msgrd?v=3&#038;uin=" + dain["qq2"].ToString() + "&#038;site=qq&#038;menu=yes\"><img border=\"0\" src=\"http://wpa.qq.com/pa?p=2:" + dain["qq2"].ToString() + ":41\" alt=\"点击这里给"+wang_zhan_ming+"发消息\" title=\"点击这里给" + wang_zhan_ming + "发消息\"></a>");
+            pageStr = pageStr.Replace("{$qq2}", "<a target=\"_blank\" href=\"http://wpa.qq.com/msgrd?v=3&#038;uin=" + dr_pei_zhi["qq2"].ToString() + "&#038;site=qq&#038;menu=yes\"><img border=\"0\" src=\"http://wpa.qq.com/pa?p=2:" + dr_pei_zhi["qq2"].ToString() + ":41\" alt=\"点击这里给"+wang_zhan_ming+"发消息\" title=\"点击这里给" + wang_zhan_ming + "发消息\"></a>");
         }
         else
         {
             pageStr = pageStr.Replace("{$qq2}", "");
         }
-        if (dain["qq3"].ToString() != "")
+        if (dr_pei_zhi["qq3"].ToString() != "")
         {
-            pageStr = pageStr.Replace("{$qq3}", "<a target=\"_blank\" href=\"http://wpa.qq.com/msgrd?v=3&#038;uin=" + dain["qq3"].ToString() + "&#038;site=qq&#038;menu=yes\"><img border=\"0\" src=\"http://wpa.qq.com/pa?p=2:" + dain["qq3"].ToString() + ":41\" alt=\"点击这里给" + wang_zhan_ming + "发消息\" title=\"点击这里给" + wang_zhan_ming + "发消息\"></a>");
+            pageStr = pageStr.Replace("{$qq3}", "<a target=\"_blank\" href=\"http://wpa.qq.com/msgrd?v=3&#038;uin=" + dr_pei_zhi["qq3"].ToString() + "&#038;site=qq&#038;menu=yes\"><img border=\"0\" src=\"http://wpa.qq.com/pa?p=2:" + dr_pei_zhi["qq3"].ToString() + ":41\" alt=\"点击这里给" + wang_zhan_ming + "发消息\" title=\"点击这里给" + wang_zhan_ming + "发消息\"></a>");
         }
         else
         {
@@ -312,15 +312,15 @@ public class _Default : PublicClass, System.Web.SessionState.IRequiresSessionSta
         }
         string fu_wu_fan_wei = "";
         // With no value the whole div is left out, not just its text.
-        if (dain["fu_wu_fan_wei"].ToString() != "")
+        if (dr_pei_zhi["fu_wu_fan_wei"].ToString() != "")
         {
-            fu_wu_fan_wei = ("<div class=\"di_nei_rong\">服务范围：" + dain["fu_wu_fan_wei"].ToString() + "</div>");
+            fu_wu_fan_wei = ("<div class=\"di_nei_rong\">服务范围：" + dr_pei_zhi["fu_wu_fan_wei"].ToString() + "</div>");
         }
         pageStr = pageStr.Replace("{$fu_wu_fan_wei}", fu_wu_fan_wei);
         // The reader and helper are closed before the next section queries; OleDbHelper2 is reused
         // for both link lists below.
-        dain.Close();
-        dain.Dispose();//关闭内存
+        dr_pei_zhi.Close();
+        dr_pei_zhi.Dispose();//关闭内存
         OleDbHelper2.Close();//关闭数据
         #endregion
         #region  新闻综合
@@ -475,16 +475,16 @@ public class _Default : PublicClass, System.Web.SessionState.IRequiresSessionSta
         sql = "select top 30 link_ming,link_url from [link] where lian_jie_lei_xing = 0";
         OleDbDataReader youqing = OleDbHelper2.GetDataReader(sql);             //读取SQL语句
         string ling_s = "<div class=\"di_nei_rong\">";
-        string davv = "";
+        string dang_qian_hang = "";
         int buhang = 0;
         while (youqing.Read())
         {
             // A new row starts once the names gathered in the current row pass 60 characters. The
             // check runs before appending, so a row can run past 60 by one name.
-            if (davv.Length > 60)
+            if (dang_qian_hang.Length > 60)
             {
                 ling_s = ling_s + "</div><div class=\"di_nei_rong\">";
-                davv = "";
+                dang_qian_hang = "";
             }
 
             // Only the very first link gets the you_qing_link1 class and the 友情链接 label, not the
@@ -497,7 +497,7 @@ public class _Default : PublicClass, System.Web.SessionState.IRequiresSessionSta
             {
                 ling_s = ling_s + "<div class=\"you_qing_link\">";
             }
-            davv = davv + youqing["link_ming"].ToString();
+            dang_qian_hang = dang_qian_hang + youqing["link_ming"].ToString();
             ling_s = ling_s + "<a href=\"" + youqing["link_url"].ToString() + "\" target=\"_blank\">" + youqing["link_ming"].ToString() + "</a></div>";
             buhang = buhang + 1;
         }
