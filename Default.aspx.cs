@@ -341,31 +341,31 @@ public class _Default : PublicClass, System.Web.SessionState.IRequiresSessionSta
         #region  学院新闻（动）
         string xue_yuan_xin_wen_biao_qian = "";
         sql = "select top 8 id,biao_ti,fen_lei_id from [wen_zhang]  where fen_lei_id = 11 order by id desc";
-        OleDbDataReader biao_qiander = OleDbHelper17.GetDataReader(sql);
-        while (biao_qiander.Read())
+        OleDbDataReader biao_qian_xue_yuan_xin_wen = OleDbHelper17.GetDataReader(sql);
+        while (biao_qian_xue_yuan_xin_wen.Read())
         {
-            xue_yuan_xin_wen_biao_qian = xue_yuan_xin_wen_biao_qian + "<LI ><font color=\"#016a9f\">·</font><a href=\"../../../../xwzh/" + biao_qiander["fen_lei_id"].ToString() + "/n"+biao_qiander["id"].ToString()+"/\" target=\"_blank\" class=\"\" title=\"" + biao_qiander["biao_ti"].ToString() + "\">" + ti_qu_zi_fu(biao_qiander["biao_ti"].ToString(), 18) + "</a></LI>";
+            xue_yuan_xin_wen_biao_qian = xue_yuan_xin_wen_biao_qian + "<LI ><font color=\"#016a9f\">·</font><a href=\"../../../../xwzh/" + biao_qian_xue_yuan_xin_wen["fen_lei_id"].ToString() + "/n"+biao_qian_xue_yuan_xin_wen["id"].ToString()+"/\" target=\"_blank\" class=\"\" title=\"" + biao_qian_xue_yuan_xin_wen["biao_ti"].ToString() + "\">" + ti_qu_zi_fu(biao_qian_xue_yuan_xin_wen["biao_ti"].ToString(), 18) + "</a></LI>";
         }
-        biao_qiander.Close();
-        biao_qiander.Dispose();
+        biao_qian_xue_yuan_xin_wen.Close();
+        biao_qian_xue_yuan_xin_wen.Dispose();
         OleDbHelper17.Close();
         pageStr = pageStr.Replace("{$xue_yuan_xin_wen_biao_qian}", xue_yuan_xin_wen_biao_qian);
         #endregion
         #region  教学动态
         string jiao_xue_dong_tai_biao_qian = "";
         sql = "select top 8 id,biao_ti,fen_lei_id,fa_bu_shi_jian from [wen_zhang]  where fen_lei_id = 9 order by id desc";//降序
-        OleDbDataReader biao_qiand = OleDbHelper17.GetDataReader(sql);             //读取SQL语句
-        while (biao_qiand.Read())
+        OleDbDataReader biao_qian_jiao_xue_dong_tai = OleDbHelper17.GetDataReader(sql);             //读取SQL语句
+        while (biao_qian_jiao_xue_dong_tai.Read())
         {
             jiao_xue_dong_tai_biao_qian = jiao_xue_dong_tai_biao_qian + "<tr class=\"td-bottom\">";
-            jiao_xue_dong_tai_biao_qian = jiao_xue_dong_tai_biao_qian + "<td height=\"30\" width=360 class=\"td-bottom\"><a href=\"../../../../xwzh/" + biao_qiand["fen_lei_id"].ToString() + "/n" + biao_qiand["id"].ToString()+"/\" target=\"_blank\" class=\"\" title=\"" + biao_qiand["biao_ti"].ToString() + "\">" + ti_qu_zi_fu(biao_qiand["biao_ti"].ToString(),28)+ "</a></td>";
+            jiao_xue_dong_tai_biao_qian = jiao_xue_dong_tai_biao_qian + "<td height=\"30\" width=360 class=\"td-bottom\"><a href=\"../../../../xwzh/" + biao_qian_jiao_xue_dong_tai["fen_lei_id"].ToString() + "/n" + biao_qian_jiao_xue_dong_tai["id"].ToString()+"/\" target=\"_blank\" class=\"\" title=\"" + biao_qian_jiao_xue_dong_tai["biao_ti"].ToString() + "\">" + ti_qu_zi_fu(biao_qian_jiao_xue_dong_tai["biao_ti"].ToString(),28)+ "</a></td>";
             // Keeps the text before the first space, dropping the time part of the date-time
             // string; an empty value gives an empty cell.
-            jiao_xue_dong_tai_biao_qian = jiao_xue_dong_tai_biao_qian + "<td height=\"30\" class=\"td-bottom\">" + biao_qiand["fa_bu_shi_jian"].ToString().Split(' ')[0]+ "</td>";
+            jiao_xue_dong_tai_biao_qian = jiao_xue_dong_tai_biao_qian + "<td height=\"30\" class=\"td-bottom\">" + biao_qian_jiao_xue_dong_tai["fa_bu_shi_jian"].ToString().Split(' ')[0]+ "</td>";
             jiao_xue_dong_tai_biao_qian = jiao_xue_dong_tai_biao_qian + "</tr>";
         }
-        biao_qiand.Close();
-        biao_qiand.Dispose();
+        biao_qian_jiao_xue_dong_tai.Close();
+        biao_qian_jiao_xue_dong_tai.Dispose();
         OleDbHelper17.Close();
         pageStr = pageStr.Replace("{$jiao_xue_dong_tai_biao_qian}", jiao_xue_dong_tai_biao_qian);
         #endregion
