@@ -225,7 +225,7 @@ public class _Default : PublicClass, System.Web.SessionState.IRequiresSessionSta
             {
                 fo.writeOneFile(path, name, pageStr);
             }
-            catch (Exception ex)
+            catch (Exception)
             { }
         }
         else
@@ -412,8 +412,7 @@ public class _Default : PublicClass, System.Web.SessionState.IRequiresSessionSta
         pageStr = pageStr.Replace("{$jiao_xue_guan_li_biao_qian}", jiao_xue_guan_li_biao_qian);
         #endregion
         #region 导航（动）
-        string daohang = "";
-        pageStr = pageStr.Replace("{$d_d_h_shang}", ding_bu_dao_hang(daohang));
+        pageStr = pageStr.Replace("{$d_d_h_shang}", ding_bu_dao_hang(""));
         #endregion
 
         #region 广告宣传
