@@ -61,24 +61,24 @@ public class _Default : PublicClass
             // Requests without a query string all share one cache file, Default.html.
             url = "Default";
         }
-        // gen_xin_txt must give the minutes first and the seconds second; Convert.ToInt32 throws
-        // if either is not a whole number.
-        string[] xxx = gen_xin_txt;
-        int gen_xin_fen_zhong = Convert.ToInt32(xxx[0]);
-        int gen_xin_miao = Convert.ToInt32(xxx[1]);
+        // gen_xin_txt must give the span first and its unit second; Convert.ToInt32 throws if
+        // either is not a whole number.
+        string[] gen_xin_she_zhi = gen_xin_txt;
+        int gen_xin_shu = Convert.ToInt32(gen_xin_she_zhi[0]);
+        int gen_xin_dan_wei = Convert.ToInt32(gen_xin_she_zhi[1]);
 
-        shan_chu_zhi_ding_shi_jian_qian_de_wen_jian(gen_xin_fen_zhong, gen_xin_miao, @"\" + wen_jian_jia + @"\huan_cun\");
+        shan_chu_zhi_ding_shi_jian_qian_de_wen_jian(gen_xin_shu, gen_xin_dan_wei, @"\" + wen_jian_jia + @"\huan_cun\");
         string path = @"\" + wen_jian_jia + @"\huan_cun\";
         string filename = url + ".html";
         int weiYuHuanCunShiJianWeiShu = 0;
-        weiYuHuanCunShiJianWeiShu = xiu_gai_duo_jiu(gen_xin_miao, path + filename);
+        weiYuHuanCunShiJianWeiShu = xiu_gai_duo_jiu(gen_xin_dan_wei, path + filename);
         // The cached file is reused only while the value from xiu_gai_duo_jiu lies in -(m-1) to
         // m-1. For example, m = 5 gives -4 to 4.
-        int t_shi_jian = gen_xin_fen_zhong - 1;
-        int f_shi_jian = -(gen_xin_fen_zhong - 1);
+        int t_shi_jian = gen_xin_shu - 1;
+        int f_shi_jian = -(gen_xin_shu - 1);
         // With m = 1 the range would be 0 to 0 anyway; the lower bound is set to 0 explicitly so
         // it never goes positive.
-        if (gen_xin_fen_zhong == 1)
+        if (gen_xin_shu == 1)
         {
             f_shi_jian = 0;
         }
