@@ -198,16 +198,16 @@ public class _Default : PublicClass,System.Web.SessionState.IRequiresSessionStat
         #region 显示左边文章大分类
         string innerHTML_zuo_bian_fen_lei = "";
         sql = "select id,biao_ti,fen_lei_id from [wen_zhang] order by id asc";
-        OleDbDataReader ra1 = wei_nin_fu_wu.OleDbHelper23.GetDataReader(sql);
-        while (ra1.Read())
+        OleDbDataReader wn_lie_biao = wei_nin_fu_wu.OleDbHelper23.GetDataReader(sql);
+        while (wn_lie_biao.Read())
         {
             innerHTML_zuo_bian_fen_lei += "<tr>";
             // Links have the form folder/fen_lei_id/n{id}/, listed oldest first.
-            innerHTML_zuo_bian_fen_lei += "<td height=\"25\">" + "·<a href=\"../../../" + wen_jian_jia + "/" + ra1["fen_lei_id"] + "/n" + ra1["id"] + "/\">" + ra1["biao_ti"] + "</a></td>";
+            innerHTML_zuo_bian_fen_lei += "<td height=\"25\">" + "·<a href=\"../../../" + wen_jian_jia + "/" + wn_lie_biao["fen_lei_id"] + "/n" + wn_lie_biao["id"] + "/\">" + wn_lie_biao["biao_ti"] + "</a></td>";
             innerHTML_zuo_bian_fen_lei += "</tr>";
         }
-        ra1.Close();
-        ra1.Dispose();
+        wn_lie_biao.Close();
+        wn_lie_biao.Dispose();
         wei_nin_fu_wu.OleDbHelper23.Close();//关闭连接
         pageStr = pageStr.Replace("{$zuo_bian_fen_lei}", innerHTML_zuo_bian_fen_lei);
         #endregion
