@@ -61,11 +61,11 @@ public class _Default : PublicClass,System.Web.SessionState.IRequiresSessionStat
         string[] get_gen_xin_shi_jian_ji_ge_ci = gen_xin_txt;
         // gen_xin_txt must hold at least two integer strings, or the conversion throws.
         int sheng_cheng_shi_jian = Convert.ToInt32(get_gen_xin_shi_jian_ji_ge_ci[0]);
-        int whfs_du_jiu_shi_fen_zhong = Convert.ToInt32(get_gen_xin_shi_jian_ji_ge_ci[1]);
-        shan_chu_zhi_ding_shi_jian_qian_de_wen_jian(sheng_cheng_shi_jian,whfs_du_jiu_shi_fen_zhong, "\\" + wen_jian_jia + "\\huan_cun\\");
+        int shi_jian_dan_wei = Convert.ToInt32(get_gen_xin_shi_jian_ji_ge_ci[1]);
+        shan_chu_zhi_ding_shi_jian_qian_de_wen_jian(sheng_cheng_shi_jian,shi_jian_dan_wei, "\\" + wen_jian_jia + "\\huan_cun\\");
         String huan_cun_lu_jing = "\\" + wen_jian_jia + "\\huan_cun\\";
         String huan_cun_wen_jian_ming = wen_jian_ming + ".html";
-        int weihu_duo_jiu = xiu_gai_duo_jiu(whfs_du_jiu_shi_fen_zhong, huan_cun_lu_jing + huan_cun_wen_jian_ming);
+        int weihu_duo_jiu = xiu_gai_duo_jiu(shi_jian_dan_wei, huan_cun_lu_jing + huan_cun_wen_jian_ming);
         int diyici_tiao_jian_hou = sheng_cheng_shi_jian - 1;
         int diyici_tiao_jian_qian = -(sheng_cheng_shi_jian - 1);
         if (sheng_cheng_shi_jian == 1)
