@@ -61,11 +61,11 @@ public class _Default : PublicClass,System.Web.SessionState.IRequiresSessionStat
         string[] get_gen_xin_shi_jian_ji_ge_ci = gen_xin_txt;
         // gen_xin_txt must hold at least two integer strings, or the conversion throws.
         int sheng_cheng_shi_jian = Convert.ToInt32(get_gen_xin_shi_jian_ji_ge_ci[0]);
-        int whfs_du_jiu_shi_fen_zhong = Convert.ToInt32(get_gen_xin_shi_jian_ji_ge_ci[1]);
-        shan_chu_zhi_ding_shi_jian_qian_de_wen_jian(sheng_cheng_shi_jian,whfs_du_jiu_shi_fen_zhong, "\\" + wen_jian_jia + "\\huan_cun\\");
+        int shi_jian_dan_wei = Convert.ToInt32(get_gen_xin_shi_jian_ji_ge_ci[1]);
+        shan_chu_zhi_ding_shi_jian_qian_de_wen_jian(sheng_cheng_shi_jian,shi_jian_dan_wei, "\\" + wen_jian_jia + "\\huan_cun\\");
         String huan_cun_lu_jing = "\\" + wen_jian_jia + "\\huan_cun\\";
         String huan_cun_wen_jian_ming = wen_jian_ming + ".html";
-        int weihu_duo_jiu = xiu_gai_duo_jiu(whfs_du_jiu_shi_fen_zhong, huan_cun_lu_jing + huan_cun_wen_jian_ming);
+        int weihu_duo_jiu = xiu_gai_duo_jiu(shi_jian_dan_wei, huan_cun_lu_jing + huan_cun_wen_jian_ming);
         int diyici_tiao_jian_hou = sheng_cheng_shi_jian - 1;
         int diyici_tiao_jian_qian = -(sheng_cheng_shi_jian - 1);
         if (sheng_cheng_shi_jian == 1)
@@ -198,16 +198,16 @@ public class _Default : PublicClass,System.Web.SessionState.IRequiresSessionStat
         #region 显示左边文章大分类
         string innerHTML_zuo_bian_fen_lei = "";
         sql = "select id,biao_ti,fen_lei_id from [wen_zhang] order by id asc";
-        OleDbDataReader ra1 = wei_nin_fu_wu.OleDbHelper23.GetDataReader(sql);
-        while (ra1.Read())
+        OleDbDataReader wn_lie_biao = wei_nin_fu_wu.OleDbHelper23.GetDataReader(sql);
+        while (wn_lie_biao.Read())
         {
             innerHTML_zuo_bian_fen_lei += "<tr>";
             // Links have the form folder/fen_lei_id/n{id}/, listed oldest first.
-            innerHTML_zuo_bian_fen_lei += "<td height=\"25\">" + "·<a href=\"../../../" + wen_jian_jia + "/" + ra1["fen_lei_id"] + "/n" + ra1["id"] + "/\">" + ra1["biao_ti"] + "</a></td>";
+            innerHTML_zuo_bian_fen_lei += "<td height=\"25\">" + "·<a href=\"../../../" + wen_jian_jia + "/" + wn_lie_biao["fen_lei_id"] + "/n" + wn_lie_biao["id"] + "/\">" + wn_lie_biao["biao_ti"] + "</a></td>";
             innerHTML_zuo_bian_fen_lei += "</tr>";
         }
-        ra1.Close();
-        ra1.Dispose();
+        wn_lie_biao.Close();
+        wn_lie_biao.Dispose();
         wei_nin_fu_wu.OleDbHelper23.Close();//关闭连接
         pageStr = pageStr.Replace("{$zuo_bian_fen_lei}", innerHTML_zuo_bian_fen_lei);
         #endregion
