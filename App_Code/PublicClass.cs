@@ -55,6 +55,12 @@ public class PublicClass : System.Web.UI.Page
         return Session[lei_xing] as string == "已登陆" ? "已登陆" : "未登陆";
     }
 
+    /// <summary>来源页: the page the request came from, else this page's own path.</summary>
+    public string lai_yuan_ye()
+    {
+        return Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : Request.Path;
+    }
+
     /// <summary>联系总部: writes the back office's contact page to the response.</summary>
     public void lian_xi_zong_bu()
     {

@@ -302,7 +302,7 @@ public class admin_esf_cj_guan_li : PublicClass
             // Reports how many ids were taken, including when none were, then reloads the
             // referring page, or this list when no referrer was sent.
             return ("<script> alert('成功删除" + xuan_ze_shu + "条信息(*^__^*)'); </script>" +
-                    "<meta http-equiv=refresh content='0;URL=" + (Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : Request.Path) + "'>");
+                    "<meta http-equiv=refresh content='0;URL=" + lai_yuan_ye() + "'>");
         }
         else if (xing_wei == "she_wei_lu_qu")
         {
@@ -334,7 +334,7 @@ public class admin_esf_cj_guan_li : PublicClass
                 OleDbHelper27.Close();
             }
             return ("<script> alert('成功将" + xuan_ze_shu + "条报名名单设置为录取(*^__^*)'); </script>" +
-                    "<meta http-equiv=refresh content='0;URL=" + (Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : Request.Path) + "'>");
+                    "<meta http-equiv=refresh content='0;URL=" + lai_yuan_ye() + "'>");
         }
         else if (xing_wei == "qu_xiao_lu_qu")
         {
@@ -365,7 +365,7 @@ public class admin_esf_cj_guan_li : PublicClass
                 OleDbHelper27.Close();
             }
             return ("<script> alert('成功将" + xuan_ze_shu + "条报名名单设置为取消录取(*^__^*)'); </script>" +
-                    "<meta http-equiv=refresh content='0;URL=" + (Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : Request.Path) + "'>");
+                    "<meta http-equiv=refresh content='0;URL=" + lai_yuan_ye() + "'>");
         }
         else if (xing_wei == "tui_jian")
         {
@@ -396,7 +396,7 @@ public class admin_esf_cj_guan_li : PublicClass
                 OleDbHelper27.Close();
             }
             return ("<script> alert('成功将" + xuan_ze_shu + "条信息设为推荐(*^__^*)'); </script>" +
-                    "<meta http-equiv=refresh content='0;URL=" + (Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : Request.Path) + "'>");
+                    "<meta http-equiv=refresh content='0;URL=" + lai_yuan_ye() + "'>");
         }
         else if (xing_wei == "qu_xiao_tui_jian")
         {
@@ -427,7 +427,7 @@ public class admin_esf_cj_guan_li : PublicClass
                 OleDbHelper27.Close();
             }
             return ("<script> alert('成功取消推荐" + xuan_ze_shu + "条信息(*^__^*)'); </script>" +
-                    "<meta http-equiv=refresh content='0;URL=" + (Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : Request.Path) + "'>");
+                    "<meta http-equiv=refresh content='0;URL=" + lai_yuan_ye() + "'>");
         }
 
 

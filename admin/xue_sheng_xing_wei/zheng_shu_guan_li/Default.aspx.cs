@@ -139,7 +139,7 @@ public class admin_esf_cj_guan_li : PublicClass, System.Web.SessionState.IRequir
                 }
                 // The same count is shown in the alert, and then the page reloads the referring
                 // page, or this list when no referrer was sent.
-                return "<script> alert('成功删除" + xuan_ze_shu.ToString() + "条信息(*^__^*)'); </script><meta http-equiv=refresh content='0;URL=" + (Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : Request.Path) + "'>";
+                return "<script> alert('成功删除" + xuan_ze_shu.ToString() + "条信息(*^__^*)'); </script><meta http-equiv=refresh content='0;URL=" + lai_yuan_ye() + "'>";
 
 
             //设为录取
@@ -172,7 +172,7 @@ public class admin_esf_cj_guan_li : PublicClass, System.Web.SessionState.IRequir
                     zheng_shu.OleDbHelper28.ExecuteCmd(sql);
                     zheng_shu.OleDbHelper28.Close();
                 }
-                return "<script> alert('成功将" + xuan_ze_shu.ToString() + "条报名名单设置为录取(*^__^*)'); </script><meta http-equiv=refresh content='0;URL=" + (Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : Request.Path) + "'>";
+                return "<script> alert('成功将" + xuan_ze_shu.ToString() + "条报名名单设置为录取(*^__^*)'); </script><meta http-equiv=refresh content='0;URL=" + lai_yuan_ye() + "'>";
 
             //取消录取
             case "qu_xiao_lu_qu":
@@ -203,7 +203,7 @@ public class admin_esf_cj_guan_li : PublicClass, System.Web.SessionState.IRequir
                     zheng_shu.OleDbHelper28.ExecuteCmd(sql);
                     zheng_shu.OleDbHelper28.Close();
                 }
-                return "<script> alert('成功将" + xuan_ze_shu.ToString() + "条报名名单设置为取消录取(*^__^*)'); </script><meta http-equiv=refresh content='0;URL=" + (Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : Request.Path) + "'>";
+                return "<script> alert('成功将" + xuan_ze_shu.ToString() + "条报名名单设置为取消录取(*^__^*)'); </script><meta http-equiv=refresh content='0;URL=" + lai_yuan_ye() + "'>";
 
 
             //设为推荐
@@ -235,7 +235,7 @@ public class admin_esf_cj_guan_li : PublicClass, System.Web.SessionState.IRequir
                     zheng_shu.OleDbHelper28.ExecuteCmd(sql);
                     zheng_shu.OleDbHelper28.Close();
                 }
-                return "<script> alert('成功将" + xuan_ze_shu.ToString() + "条信息设为推荐(*^__^*)'); </script><meta http-equiv=refresh content='0;URL=" + (Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : Request.Path) + "'>";
+                return "<script> alert('成功将" + xuan_ze_shu.ToString() + "条信息设为推荐(*^__^*)'); </script><meta http-equiv=refresh content='0;URL=" + lai_yuan_ye() + "'>";
 
             //设为取消推荐
             case "qu_xiao_tui_jian":
@@ -266,7 +266,7 @@ public class admin_esf_cj_guan_li : PublicClass, System.Web.SessionState.IRequir
                     zheng_shu.OleDbHelper28.ExecuteCmd(sql);
                     zheng_shu.OleDbHelper28.Close();
                 }
-                return "<script> alert('成功取消推荐" + xuan_ze_shu.ToString() + "条信息(*^__^*)'); </script><meta http-equiv=refresh content='0;URL=" + (Request.UrlReferrer != null ? Request.UrlReferrer.ToString() : Request.Path) + "'>";
+                return "<script> alert('成功取消推荐" + xuan_ze_shu.ToString() + "条信息(*^__^*)'); </script><meta http-equiv=refresh content='0;URL=" + lai_yuan_ye() + "'>";
 
             // An empty action shows the filtered, sorted and paged list.
             case "":
